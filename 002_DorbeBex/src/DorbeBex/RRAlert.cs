@@ -1,0 +1,6 @@
+namespace DorbeBex
+{
+	public class RRAlert : DorbeBexBase
+	{
+	}
+}

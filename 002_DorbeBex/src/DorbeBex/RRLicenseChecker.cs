@@ -1,0 +1,9 @@
+namespace DorbeBex
+{
+	public class RRLicenseChecker : DorbeBexBase
+	{
+		protected string AppURL = string.Empty;
+		
+		public RRLicenseChecker () {}
+	}
+}

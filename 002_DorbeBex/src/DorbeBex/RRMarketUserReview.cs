@@ -1,0 +1,7 @@
+namespace DorbeBex
+{
+	public class RRMarketUserReview : DorbeBexBase
+	{
+		public RRMarketUserReview() {}
+	}
+}
