@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
-using GameAnalyticsSDK;
-using com.ootii.Messages;
 using DorbeBex;
-using NATIVE_REVOLUTION;
 using System.Collections.Generic;
 
 public class OptionMenuHandler : UIController

@@ -1,0 +1,40 @@
+// The start: plays Unity's part. It loads the first scene (or the one named on the command
+// line), runs frames and reads the player's input from standard input, one command a line:
+// frames N, tap NAME, key NAME, gui LABEL, type TEXT, show, quit.
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		Application.persistentDataPath = Environment.GetEnvironmentVariable("RR_DATA") ?? Path.Combine(Environment.CurrentDirectory, "data");
+		Scenes.Register();
+		Engine.LoadScene(args.Length > 0 ? args[0] : Engine.Scenes[0].Key);
+		string line;
+		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+			Run(line.Trim());
+		if (!Engine.QuitRequested) Engine.Quit();
+		return 0;
+	}
+
+	static void Run(string line)
+	{
+		int space = line.IndexOf(' ');
+		string command = space < 0 ? line : line.Substring(0, space);
+		string arg = space < 0 ? "" : line.Substring(space + 1).Trim();
+		switch (command)
+		{
+			case "": break;
+			case "frames": Engine.Run(int.Parse(arg)); break;
+			case "tap": if (!Engine.Tap(arg)) Console.WriteLine("> no active control named " + arg); Engine.Run(1); break;
+			case "key": Engine.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg)); Engine.Run(1); break;
+			case "gui": Engine.Gui(arg); Engine.Run(1); break;
+			case "type": if (!Engine.Type(arg)) Console.WriteLine("> no keyboard is open"); Engine.Run(1); break;
+			case "show": Console.Write(Engine.Show()); break;
+			case "quit": Engine.Quit(); break;
+			default: Console.WriteLine("> unknown command: " + command); break;
+		}
+	}
+}
