@@ -115,7 +115,7 @@ public class GameController : MonoBehaviour
 
 	public void PauseGame() {
 		UISoundController.GetInstance().PauseMusic(false);
-		CONST.GAME_STATE = GameState.PAUSED;
+		CONST.GAME_STATE = GameState.PAUSE_MENU;
 		AdjustTimeScale(0);
 	}
 

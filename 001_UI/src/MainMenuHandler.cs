@@ -484,7 +484,7 @@ public class MainMenuHandler : UIController
         DorbeBexs.GetInstance().Analytics.LogEventWithParameters("FavoriteSkateboardMode", eventPrams);
 
         PlaySoundById(UISound.CONTINUE_SOUND);
-        if (CONST.APP_TYPE == AppType.Free)
+        if (CONST.APP_TYPE == AppType.Lite)
         {
             //show on upgrade pop up
             StartCoroutine(LoadLevelByName(CONST.UPGRADE_LITE));
@@ -566,7 +566,7 @@ public class MainMenuHandler : UIController
 
     void OnOpenURL()
     {
-        Application.OpenURL(RRCONST.RRPanelURL);
+        Application.OpenURL(CONST.RRPanelURL);
     }
 
     void OnOpenSkateParty()

@@ -530,7 +530,7 @@ public class SkateShopHandler : UIController
 
 	void OnBuyUnlockAllLocations ()
 	{
-		if (currentProfile.AllRegularLevelsUnlocked() || CONST.APP_TYPE == CONST.eAppType.STANDALONE_TRIAL) {
+		if (currentProfile.AllRegularLevelsUnlocked() || CONST.APP_TYPE == AppType.Lite) {
 			UISoundController.GetInstance().PlaySoundById (UISound.LOCKED_SOUND);
 			return;
 		}
@@ -639,7 +639,7 @@ public class SkateShopHandler : UIController
 			SetButtonGray (_level6GO);
 		}
 		
-		if (currentProfile.AllRegularLevelsUnlocked() || CONST.APP_TYPE == CONST.eAppType.STANDALONE_TRIAL) {
+		if (currentProfile.AllRegularLevelsUnlocked() || CONST.APP_TYPE == AppType.Lite) {
 			SetButtonGray (_UnlockLocationGO);
 		}
 		if (currentProfile.AllCharactersUnlocked()) {

@@ -225,7 +225,7 @@ public class SkateboardRoomHandler : UIController
 		lockPadGO = Utils.FindChildByName(prefabGO, "LOCK_PAD");
 		titleGO = Utils.FindChildByName(prefabGO, "TITLES");
 		titleBTN = titleGO.GetComponent<UIStateToggleBtn>();
-		if (isTV || CONST.AppTypeLite != ACG_CONFIG_TYPE.MainApp)
+		if (isTV || CONST.AppTypeLite != AppType.Paid)
 		{
 			titleBTN.controlIsEnabled = false;
 		}

@@ -530,7 +530,7 @@ public class SkatingEngine : MonoBehaviour {
 		
 		restart();
 		
-		if(CONST.GAME_MODE == GameMode.SingleSkate || CONST.GAME_MODE == GameMode.MultiPlayer)
+		if(CONST.GAME_MODE == GameMode.Career || CONST.GAME_MODE == GameMode.MultiPlayer)
 		{
 			InvokeRepeating("update_time", 1.0f, 1.0f);
 		}
@@ -2025,7 +2025,7 @@ public class SkatingEngine : MonoBehaviour {
 			rail_script.follow_nodes();
 			r_trans.rotation = m_trans.rotation;
 			
-			if(SkatingAchievementHandler.INSTANCE.HasValidSpecialArea() && CONST.GAME_MODE == GameMode.SingleSkate && !currentProfile.HasAchievedByLevel(UnlockKey.Achievement_Sp_Trick,currentProfile.LevelIndex))
+			if(SkatingAchievementHandler.INSTANCE.HasValidSpecialArea() && CONST.GAME_MODE == GameMode.Career && !currentProfile.HasAchievedByLevel(UnlockKey.Achievement_Sp_Trick,currentProfile.LevelIndex))
 			{
 				Debug.Log("Special Trick done!");
 				
@@ -3881,7 +3881,7 @@ public class SkatingEngine : MonoBehaviour {
 		
 		if(myStat != "bail")
 		{
-			if(SkatingAchievementHandler.INSTANCE.HasValidSpecialArea() && CONST.GAME_MODE == GameMode.SingleSkate && !currentProfile.HasAchievedByLevel(UnlockKey.Achievement_Sp_Trick,currentProfile.LevelIndex))
+			if(SkatingAchievementHandler.INSTANCE.HasValidSpecialArea() && CONST.GAME_MODE == GameMode.Career && !currentProfile.HasAchievedByLevel(UnlockKey.Achievement_Sp_Trick,currentProfile.LevelIndex))
 			{
 				Debug.Log("Special Trick done!");
 				
@@ -4959,9 +4959,9 @@ public class SkatingEngine : MonoBehaviour {
 		
 		bool hasShownCongrats = false;
 		
-		if(CONST.GAME_MODE == GameMode.SingleSkate &&currentProfile.CanShowCongrats())
+		if(CONST.GAME_MODE == GameMode.Career &&currentProfile.CanShowCongrats())
 		{
-			if(CONST.APP_VERSION_TYPE == AppType.Paid || CONST.APP_TYPE == AppType.Paid)
+			if(CONST.AppTypeLite == AppType.Paid || CONST.APP_TYPE == AppType.Paid)
 			{
 				currentProfile.MarkCongrats();
 				Application.LoadLevel(CONST.CONGRATS);

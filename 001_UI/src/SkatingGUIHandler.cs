@@ -133,15 +133,15 @@ public class SkatingGUIHandler : MonoBehaviour
 				btn.methodToInvoke = "pasue_game";
 				sync_stick_lock ();
 		
-				OpacityLevel opacityLevel = (OpacityLevel)PlayerPrefs.GetInt (CONST.KEY_UI_OPACITY, (int)OpacityLevel.HUNDRED_OPAQUE);
+				OpacityLevel opacityLevel = (OpacityLevel)PlayerPrefs.GetInt (CONST.KEY_UI_OPACITY, (int)OpacityLevel.MAX);
 				set_opacity (opacityLevel);
 		
-				SteeringSystem steertype = (SteeringSystem)PlayerPrefs.GetInt (CONST.KEY_STEERING_MODE, (int)SteeringSystem.DEFAULT);
+				SteeringSystem steertype = (SteeringSystem)PlayerPrefs.GetInt (CONST.KEY_STEERING_MODE, (int)SteeringSystem.TOUCH_PAD);
 
 				CONST.STERRING_TYPE = steertype;
-				CONST.STEERING_VALUE = (5.0f / ((float)(PlayerPrefs.GetInt (CONST.KEY_TRUCKS_TYPE, (int)TruckLevel.NORMAL) + 1))) * CONST.STEERING_FACTOR;
+				CONST.STEERING_VALUE = (5.0f / ((float)(PlayerPrefs.GetInt (CONST.KEY_TRUCKS_TYPE, (int)TruckLevel.EIGHT_PACK) + 1))) * CONST.STEERING_FACTOR;
 				Debug.Log ("CONST.STEERING_VALUE-> " + CONST.STEERING_VALUE);
-				if (CONST.GAME_MODE != GameMode.FIXIE) {
+				if (CONST.GAME_MODE != GameMode.Career) {
 						hide_pickup_item ();
 				}
 		
@@ -163,7 +163,7 @@ public class SkatingGUIHandler : MonoBehaviour
 				eventParams.Add ("ControlsOpacity", opacityLevel.ToString ());
 				DorbeBexs.GetInstance ().Analytics.LogEventWithParameters ("ControlsButtonsOpacity", eventParams);
 
-				TruckLevel truckLevel = (TruckLevel)PlayerPrefs.GetInt (CONST.KEY_TRUCKS_TYPE, (int)TruckLevel.NORMAL);
+				TruckLevel truckLevel = (TruckLevel)PlayerPrefs.GetInt (CONST.KEY_TRUCKS_TYPE, (int)TruckLevel.EIGHT_PACK);
 				eventParams = new Dictionary<string, string> ();
 				eventParams.Add ("Settings", truckLevel.ToString ());
 				DorbeBexs.GetInstance ().Analytics.LogEventWithParameters ("TrucksSettings", eventParams);
@@ -352,7 +352,7 @@ public class SkatingGUIHandler : MonoBehaviour
 
 		private void RefreshButtonUIBlock ()
 		{
-				if (CONST.PLAYING_HAND == PLAYING_HAND.LEFT_HAND) {
+				if (CONST.PLAYING_HAND == PlayingHand.Right) {
 						ButtonUIBlock = new Rect (Screen.width / 2f, 0, Screen.width / 2f, (float)Screen.height);
 				} else {
 						ButtonUIBlock = new Rect (0, 0, Screen.width / 2f, (float)Screen.height);
@@ -954,7 +954,7 @@ public class SkatingGUIHandler : MonoBehaviour
 		{
 				PlayerPrefs.SetInt (CONST.KEY_UI_OPACITY, (int)level);
 				int current = (int)level + 1;
-				int total = (int)OpacityLevel.HUNDRED_OPAQUE +  1;
+				int total = (int)OpacityLevel.MAX +  1;
 				float alpha = (float)current / (float)total;
 				Debug.Log ("Op: " + level.ToString () + " Al: " + alpha);
 				grabBTN.SetColor (new Color (1.0f, 1.0f, 1.0f, alpha));

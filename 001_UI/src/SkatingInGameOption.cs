@@ -181,9 +181,9 @@ public class SkatingInGameOption : UIController
             DorbeBex.DorbeBexs.GetInstance().MediationController.ShowBannerAd();
         }
         PlayerPrefs.SetString(CONST.KEY_GAME_STATE, "quited");
-        if (CONST.GAME_MODE == GameMode.Regular)
+        if (CONST.GAME_MODE == GameMode.Career)
         {
-            if (CONST.APP_TYPE == Constants.LITE)
+            if (CONST.APP_TYPE == AppType.Lite)
             {
                 //ToTrial Version
                 Application.LoadLevel(CONST.UPGRADE_LITE);
@@ -263,7 +263,7 @@ public class SkatingInGameOption : UIController
         OpacityLevel opacityLevel = (OpacityLevel)PlayerPrefs.GetInt(CONST.KEY_UI_OPACITY, 3);
         SetOpacity(opacityLevel);
 
-        PlayingHand currentHand = (PlayingHand)PlayerPrefs.GetInt(CONST.KEY_UI_PLAYING_HAND, (int)PlayingHand.RightHanded);
+        PlayingHand currentHand = (PlayingHand)PlayerPrefs.GetInt(CONST.KEY_UI_PLAYING_HAND, (int)PlayingHand.Right);
         SetHand(currentHand);
 
         if (RRInput.AnyActiveController())
@@ -470,9 +470,9 @@ public class SkatingInGameOption : UIController
 
         GameObject btnTmp = null;
         PlaySoundById(UISound.CHANGE_SELECTION_SOUND);
-        btnTmp = SetHand(PlayingHand.RightHanded);
-        SkatingEditModeHandler.INSTANCE.setHandPosition(PlayingHand.RightHanded);
-        SkatingEditModeHandler.INSTANCE.SyncStickWithHand(PlayingHand.RightHanded);
+        btnTmp = SetHand(PlayingHand.Right);
+        SkatingEditModeHandler.INSTANCE.setHandPosition(PlayingHand.Right);
+        SkatingEditModeHandler.INSTANCE.SyncStickWithHand(PlayingHand.Right);
 
         if (RRInput.AnyActiveController())
         {
@@ -490,9 +490,9 @@ public class SkatingInGameOption : UIController
 
         GameObject btnTmp = null;
         PlaySoundById(UISound.CHANGE_SELECTION_SOUND);
-        btnTmp = SetHand(PlayingHand.LeftHanded);
-        SkatingEditModeHandler.INSTANCE.setHandPosition(PlayingHand.LeftHanded);
-        SkatingEditModeHandler.INSTANCE.SyncStickWithHand(PlayingHand.LeftHanded);
+        btnTmp = SetHand(PlayingHand.Left);
+        SkatingEditModeHandler.INSTANCE.setHandPosition(PlayingHand.Left);
+        SkatingEditModeHandler.INSTANCE.SyncStickWithHand(PlayingHand.Left);
 
         if (RRInput.AnyActiveController())
         {
@@ -504,7 +504,7 @@ public class SkatingInGameOption : UIController
     {
         GameObject btnTmp = null;
         handGO.BroadcastMessage("Hide", true, SendMessageOptions.DontRequireReceiver);
-        if (hand == PlayingHand.RightHanded)
+        if (hand == PlayingHand.Right)
         {
             btnTmp = _btn_RightHand;
         }
@@ -658,7 +658,7 @@ public class SkatingInGameOption : UIController
     private GameObject SetPType(ToggleValue type)
     {
         string cName = string.Empty;
-        if (type == ToggleValue.NORMAL)
+        if (type == ToggleValue.OFF)
         {
             cName = "AUTO";
         }
@@ -723,7 +723,7 @@ public class SkatingInGameOption : UIController
 
         if (current == SteeringSystem.TILT)
         {
-            btnTmp = SetSteer(SteeringSystem.STICK);
+            btnTmp = SetSteer(SteeringSystem.TOUCH_PAD);
         }
         else
         {

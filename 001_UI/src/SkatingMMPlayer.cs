@@ -217,7 +217,7 @@ public class SkatingMMPlayer : MonoBehaviour {
 		}
 		else if (type == SkatingMessage.SkQuitGame) {
 			GameController.INSTANCE.AdjustTimeScale(1f);
-			Application.LoadLevel(fts.CONST.MULTI_PLAYER);
+			Application.LoadLevel(CONST.MULTI_PLAYER);
 		}
 		else if (type == SkatingMessage.SkRestart) {
 			if (arg == null || !Application.CanStreamedLevelBeLoaded(arg)) { return; }

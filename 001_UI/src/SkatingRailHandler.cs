@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using fts;
 
 public class SkatingRailHandler : MonoBehaviour {
     public SkatingEngine gScript;
@@ -108,7 +107,7 @@ public class SkatingRailHandler : MonoBehaviour {
     } 
 
     private void config_secret(Transform t) {
-        if (CONST.GAME_MODE == CONST.mode.Career) { // add secret achievement
+        if (CONST.GAME_MODE == GameMode.Career) { // add secret achievement
             BoxCollider boxCol = t.gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider;
             boxCol.isTrigger = true;
             t.gameObject.tag = AchievementTag.SecretArea.ToString();
@@ -119,7 +118,7 @@ public class SkatingRailHandler : MonoBehaviour {
     private void pickup_item(Transform t) {
         bool isPickedUp = profile.HasPickedup(t.name);
 
-        if (CONST.GAME_MODE == CONST.mode.Career && !isPickedUp) {
+        if (CONST.GAME_MODE == GameMode.Career && !isPickedUp) {
             t.gameObject.AddComponent(typeof(Spin));
             BoxCollider boxCol = t.gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider;
             boxCol.isTrigger = true;
@@ -127,7 +126,7 @@ public class SkatingRailHandler : MonoBehaviour {
         }
         else {
             t.gameObject.GetComponent<Renderer>().enabled = false;
-            if (CONST.GAME_MODE == CONST.mode.Career && isPickedUp) {
+            if (CONST.GAME_MODE == GameMode.Career && isPickedUp) {
                 SkatingGUIHandler.INSTANCE.pickup_item(pickedItem);
                 pickedItem++;
             }
@@ -135,7 +134,7 @@ public class SkatingRailHandler : MonoBehaviour {
     }
 
     private void special_trick(Transform t) {
-        if (CONST.GAME_MODE == CONST.mode.Career) {
+        if (CONST.GAME_MODE == GameMode.Career) {
             BoxCollider boxCol = t.gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider;
             boxCol.isTrigger = true;
             t.gameObject.tag = AchievementTag.SpecialTrick.ToString();

@@ -174,7 +174,7 @@ public class SkatingScoreHandler : MonoBehaviour
     {
         const bool goalTrue = true;
 
-        if (CONST.GAME_STATE != State.PauseGame)
+        if (CONST.GAME_STATE != GameState.PAUSE_MENU)
         {
             if ((gScript.isGrind == goalTrue) || (gScript.isBalance == goalTrue))
             {
@@ -733,7 +733,7 @@ public class SkatingScoreHandler : MonoBehaviour
                     gBaseScore = 0;
                     gBaseMultiplier = 0f;
 
-                    if (gTotalScore >= PLAYER_CONST.MIN_ACHI_SCORE && CONST.GAME_MODE == Mode.Story && !currentProfile.HasAchievedByLevel(UnlockKey.Achievement_MinScore, currentProfile.LevelIndex))
+                    if (gTotalScore >= PLAYER_CONST.MIN_ACHI_SCORE && CONST.GAME_MODE == GameMode.Career && !currentProfile.HasAchievedByLevel(UnlockKey.Achievement_MinScore, currentProfile.LevelIndex))
                     {
                         add_to_msgQ(new MSGPack("minScore", UIMSGPriority.P8, string.Empty));
                         add_to_msgQ(new MSGPack("Achievement", UIMSGPriority.P7, string.Empty));
@@ -873,7 +873,7 @@ public class SkatingScoreHandler : MonoBehaviour
                     SkatingScore.BEST_COMBO = gTempScore;
                 }
 
-                if (gTempScore >= PLAYER_CONST.MIN_COMBO_ACHI_SCORE && CONST.GAME_MODE == Mode.Story && !currentProfile.HasAchievedByLevel(UnlockKey.Achievement_MinCombo, currentProfile.LevelIndex))
+                if (gTempScore >= PLAYER_CONST.MIN_COMBO_ACHI_SCORE && CONST.GAME_MODE == GameMode.Career && !currentProfile.HasAchievedByLevel(UnlockKey.Achievement_MinCombo, currentProfile.LevelIndex))
                 {
                     add_to_msgQ(new MSGPack("minCombo", UIMSGPriority.P8, string.Empty));
                     add_to_msgQ(new MSGPack("Achievement", UIMSGPriority.P7, string.Empty));

@@ -568,7 +568,7 @@ public class TrackSelectionHandler : UIController
 	private void ShowTrackInfo()
 	{
 		achievementGO.SetActive(false);
-		if(CONST.GAME_MODE != GAME_MODE.CONTROLLER)
+		if(CONST.GAME_MODE != GameMode.Career)
 			achievementGroupGo.SetActive(false);
 		
 		backBTN.transform.localPosition = new Vector3(-xOffSet,backBTN.transform.localPosition.y,backBTN.transform.localPosition.z);

@@ -53,7 +53,7 @@ public class UpgradeHandler : UIController
 
             // preload richmedia
             string gameState = PlayerPrefs.GetString(CONST.KEY_GAME_STATE, "started");
-            if (CONST.GAME_MODE != GAME_MODE.ENDLESS || gameState != "quited")
+            if (CONST.GAME_MODE != GameMode.Career || gameState != "quited")
             {
                 DorbeBexs.GetInstance().MediationController.RequestRichMedia(false);
             }
@@ -101,7 +101,7 @@ public class UpgradeHandler : UIController
         else
         {
             string gameState = PlayerPrefs.GetString(CONST.KEY_GAME_STATE, "started");
-            if (CONST.GAME_MODE == GAME_MODE.ENDLESS && gameState == "quited")
+            if (CONST.GAME_MODE == GameMode.Career && gameState == "quited")
             {
                 StartCoroutine(LoadLevelByName(CONST.LEVEL_SELECTION));
             }
@@ -203,7 +203,7 @@ public class UpgradeHandler : UIController
         else
         {
             string gameState = PlayerPrefs.GetString(CONST.KEY_GAME_STATE, "started");
-            if (CONST.GAME_MODE == GAME_MODE.ENDLESS && gameState == "quited")
+            if (CONST.GAME_MODE == GameMode.Career && gameState == "quited")
             {
                 StartCoroutine(LoadLevelByName(CONST.LEVEL_SELECTION));
             }
