@@ -98,7 +98,7 @@ public class PopUpController : UIController {
 	private string twConfirmCallBack;
 	private string twCancelCallBack;
 		
-	private KeyboardController m_tempKeyboard;
+	private MobileKeyboardController m_tempKeyboard;
 	private int maxTextLength = 12;
 	private string textInput = "NAME";
 	private bool isTakingUsername = false;

@@ -120,7 +120,7 @@ public class SkatingRailHandler : MonoBehaviour {
         bool isPickedUp = profile.HasPickedup(t.name);
 
         if (CONST.GAME_MODE == CONST.mode.Career && !isPickedUp) {
-            t.gameObject.AddComponent(typeof(Spin));
+            t.gameObject.AddComponent(typeof(AutoSpin));
             BoxCollider boxCol = t.gameObject.AddComponent(typeof(BoxCollider)) as BoxCollider;
             boxCol.isTrigger = true;
             t.gameObject.tag = AchievementTag.PickupItem.ToString();

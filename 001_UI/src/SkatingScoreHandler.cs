@@ -737,9 +737,9 @@ public class SkatingScoreHandler : MonoBehaviour
                     {
                         add_to_msgQ(new MSGPack("minScore", UIMSGPriority.P8, string.Empty));
                         add_to_msgQ(new MSGPack("Achievement", UIMSGPriority.P7, string.Empty));
-                        Unlockable result = currentProfile.UnlockAchievement(UnlockKey.Achievement_MinScore);
+                        int result = currentProfile.UnlockAchievement(UnlockKey.Achievement_MinScore);
 
-                        if (result == Unlockable.Level)
+                        if (result == 4)
                         {
                             add_to_msgQ(new MSGPack("LocationUnlocked", UIMSGPriority.P6, string.Empty));
 
@@ -877,9 +877,9 @@ public class SkatingScoreHandler : MonoBehaviour
                 {
                     add_to_msgQ(new MSGPack("minCombo", UIMSGPriority.P8, string.Empty));
                     add_to_msgQ(new MSGPack("Achievement", UIMSGPriority.P7, string.Empty));
-                    Unlockable result = currentProfile.UnlockAchievement(UnlockKey.Achievement_MinCombo);
+                    int result = currentProfile.UnlockAchievement(UnlockKey.Achievement_MinCombo);
 
-                    if (result == Unlockable.Level)
+                    if (result == 4)
                     {
                         add_to_msgQ(new MSGPack("LocationUnlocked", UIMSGPriority.P6, string.Empty));
                         currentProfile.UnlockLevel(currentProfile.LevelIndex + 1, false);
