@@ -1805,7 +1805,7 @@ public class OptionMenuHandler : UIController
 
     void onPurchaseDone( string productId , int qty )
     {
-        if( productId == PluginDatabase.Instance.GetProductDefinition( IAPKeys.ProductKeys.FULLGAME ).ProductKey)
+        if( productId == PluginDatabase.Instance.GetProductDefinition( IAPKeys.ProductKeys.BUNDLE_UPGRADE ).ProductKey)
         {
             ConfigUserInfo();
         }       

@@ -49,7 +49,7 @@ public class PluginController : MonoBehaviour
         DorbeBex.RRIAP.OnProductPurchasedFailEvent += this.purchaseFailedEvent;
 
         // HouseAdProducts check
-        RRAdNetworkMediationManager.houseAdIAPSuccess += HandleHouseAdIAPSuccess;
+        FenmeRenController.houseAdIAPSuccess += HandleHouseAdIAPSuccess;
     }
 
     void OnApplicationPause(bool aIsPaused)
@@ -120,7 +120,7 @@ public class PluginController : MonoBehaviour
     {
         if (!string.IsNullOrEmpty(PluginDatabase.Instance.UnityCrashPUID_Lite))
         {
-            DorbeBexs.GetInstance().EnableUnityCrashReporting(PluginDatabase.Instance.UnityCrashPUID_Lite, RRBuildInfo.GetInfo().GameVersion, RRSystemInfo.deviceUniqueIdentifier);
+            DorbeBexs.GetInstance().EnableUnityCrashReporting(PluginDatabase.Instance.UnityCrashPUID_Lite, RRBuildInfo.GetInfo().GameVersion, SystemInfo.deviceUniqueIdentifier);
         }
     }
 
@@ -187,32 +187,32 @@ public class PluginController : MonoBehaviour
         if (respectPts > 0)
         {
             currentPlayer.ExpPoint = currentPlayer.ExpPoint + respectPts;
-            if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.RemainingRespectBundle).ProductKey)
+            if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_BUY_UNLIMITED).ProductKey)
             {
                 PlayerPrefs.SetInt(CONST.KEY_UNLIMITED_PTS, CONST.UNLIMITED_PTS_KEY);
             }
         }
-        else if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.Full_Arc).ProductKey)
+        else if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_LEVEL_5).ProductKey)
         {
             currentPlayer.UnlockLevel(4, true);
         }
-        else if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.Full_Tone).ProductKey)
+        else if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_LEVEL_6).ProductKey)
         {
             currentPlayer.UnlockLevel(5, true);
         }
-        else if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.Full_Song).ProductKey)
+        else if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_UNLOCK_LEVELS).ProductKey)
         {
             currentPlayer.UnlockAllRegularLevel();
         }
-        else if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.DOUBLE_EXB_GENERATOR).ProductKey)
+        else if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_DOUBLE_EXP).ProductKey)
         {
             currentPlayer.UnlockDoubleEXPGenerator = true;
         }
-        else if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.QUADRUPLE_EXP_GENERATOR).ProductKey)
+        else if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_QUAD_EXP).ProductKey)
         {
             currentPlayer.UnlockQuadEXPGenerator = true;
         }
-        else if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.All_Character).ProductKey)
+        else if (productId == PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_UNLOCK_SKATERS).ProductKey)
         {
             currentPlayer.UnlockAllCharacter();
         }

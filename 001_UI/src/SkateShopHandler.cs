@@ -86,18 +86,18 @@ public class SkateShopHandler : UIController
 	public override void Awake ()
 	{
 		prefabName = "SKATE_SHOP_";
-		iapDictionary[IAPKeys.ProductKeys.APBundle]					= "in_app_popop_poseur_bundle";
-		iapDictionary[IAPKeys.ProductKeys.CYBundle]					= "in_app_popop_amateur_bundle";
-		iapDictionary[IAPKeys.ProductKeys.EOEBundle]				= "in_app_popop_novice_bundle";
-		iapDictionary[IAPKeys.ProductKeys.PBBundle]					= "in_app_popop_pro_bundle";
-		iapDictionary[IAPKeys.ProductKeys.SkateParkBundle]			= "in_app_popop_skatepark_items";
-		iapDictionary[IAPKeys.ProductKeys.OceansideBundle]			= "in_app_popop_oceanside_items";
-		iapDictionary[IAPKeys.ProductKeys.UnlimitedEXPPack]			= "in_app_popop_unlimitedexp_items";
-		iapDictionary[IAPKeys.ProductKeys.UnlockAllBundle]			= "in_app_popop_Unlockall_items";
-		iapDictionary[IAPKeys.ProductKeys.PlayerShopItem1]			= "in_app_popop_upgrade_item";
-		iapDictionary[IAPKeys.ProductKeys.PlayerShopItem2]			= "in_app_popop_doubleexp_items";
-		iapDictionary[IAPKeys.ProductKeys.PlayerShopItem3]			= "in_app_popop_quadexp_items";
-		iapDictionary[IAPKeys.ProductKeys.PlayerShopItem4]			= "in_app_popop_unlockriders_items";
+		iapDictionary[IAPKeys.ProductKeys.BUNDLE_200_EXP]					= "in_app_popop_poseur_bundle";
+		iapDictionary[IAPKeys.ProductKeys.BUNDLE_500_EXP]					= "in_app_popop_amateur_bundle";
+		iapDictionary[IAPKeys.ProductKeys.BUNDLE_800_EXP]				= "in_app_popop_novice_bundle";
+		iapDictionary[IAPKeys.ProductKeys.BUNDLE_1150_EXP]					= "in_app_popop_pro_bundle";
+		iapDictionary[IAPKeys.ProductKeys.BUNDLE_LEVEL_5]			= "in_app_popop_skatepark_items";
+		iapDictionary[IAPKeys.ProductKeys.BUNDLE_LEVEL_6]			= "in_app_popop_oceanside_items";
+		iapDictionary[IAPKeys.ProductKeys.BUNDLE_BUY_UNLIMITED]			= "in_app_popop_unlimitedexp_items";
+		iapDictionary[IAPKeys.ProductKeys.BUNDLE_UNLOCK_LEVELS]			= "in_app_popop_Unlockall_items";
+		iapDictionary[IAPKeys.ProductKeys.BUNDLE_UPGRADE]			= "in_app_popop_upgrade_item";
+		iapDictionary[IAPKeys.ProductKeys.BUNDLE_DOUBLE_EXP]			= "in_app_popop_doubleexp_items";
+		iapDictionary[IAPKeys.ProductKeys.BUNDLE_QUAD_EXP]			= "in_app_popop_quadexp_items";
+		iapDictionary[IAPKeys.ProductKeys.BUNDLE_UNLOCK_SKATERS]			= "in_app_popop_unlockriders_items";
 
 		base.Awake();
 	}
@@ -449,7 +449,7 @@ public class SkateShopHandler : UIController
 	
 	void OnBuy (IAPKeys.ProductKeys aProductKey, int aBundleIndex, string aAnalyticsID)
 	{		
-		if (RRApplication.internetReachability != NetworkReachability.NotReachable) 
+		if (Application.internetReachability != NetworkReachability.NotReachable) 
 		{
 			PlaySoundById(UISound.CLICK_SOUND);
 			lastSelectedBundel = aProductKey;
@@ -489,7 +489,7 @@ public class SkateShopHandler : UIController
 			UISoundController.GetInstance().PlaySoundById (UISound.LOCKED_SOUND);
 			return;
 		}
-		OnBuy(IAPKeys.ProductKeys.APBundle, 0, "In-App_1_Clicked");
+		OnBuy(IAPKeys.ProductKeys.BUNDLE_200_EXP, 0, "In-App_1_Clicked");
 	}
 	
 	void OnBuy250 ()
@@ -498,7 +498,7 @@ public class SkateShopHandler : UIController
 			UISoundController.GetInstance().PlaySoundById (UISound.LOCKED_SOUND);
 			return;
 		}
-		OnBuy(IAPKeys.ProductKeys.CYBundle, 1, "In-App_2_Clicked");
+		OnBuy(IAPKeys.ProductKeys.BUNDLE_500_EXP, 1, "In-App_2_Clicked");
 	}
 	
 	void OnBuy500 ()
@@ -507,7 +507,7 @@ public class SkateShopHandler : UIController
 			UISoundController.GetInstance().PlaySoundById (UISound.LOCKED_SOUND);
 			return;
 		}
-		OnBuy(IAPKeys.ProductKeys.EOEBundle, 2, "In-App_3_Clicked");
+		OnBuy(IAPKeys.ProductKeys.BUNDLE_800_EXP, 2, "In-App_3_Clicked");
 	}
 	
 	void OnBuy700 ()
@@ -516,7 +516,7 @@ public class SkateShopHandler : UIController
 			UISoundController.GetInstance().PlaySoundById (UISound.LOCKED_SOUND);
 			return;
 		}
-		OnBuy(IAPKeys.ProductKeys.PBBundle, 3, "In-App_4_Clicked");
+		OnBuy(IAPKeys.ProductKeys.BUNDLE_1150_EXP, 3, "In-App_4_Clicked");
 	}
 	
 	void OnBuyUnLim ()
@@ -525,7 +525,7 @@ public class SkateShopHandler : UIController
 			UISoundController.GetInstance().PlaySoundById (UISound.LOCKED_SOUND);
 			return;
 		}
-		OnBuy(IAPKeys.ProductKeys.UnlimitedEXPPack, 4, "In-App_5_Clicked");
+		OnBuy(IAPKeys.ProductKeys.BUNDLE_BUY_UNLIMITED, 4, "In-App_5_Clicked");
 	}
 
 	void OnBuyUnlockAllLocations ()
@@ -535,7 +535,7 @@ public class SkateShopHandler : UIController
 			return;
 		}
 		
-		OnBuy(IAPKeys.ProductKeys.UnlockAllBundle, 5, "In-App_5_Clicked");
+		OnBuy(IAPKeys.ProductKeys.BUNDLE_UNLOCK_LEVELS, 5, "In-App_5_Clicked");
 	}
 	
 	void OnBuyUnlockAllSkaters ()
@@ -546,7 +546,7 @@ public class SkateShopHandler : UIController
 			return;
 		}
 		
-		OnBuy(IAPKeys.ProductKeys.PlayerShopItem4, 6, "In-App_6_Clicked");
+		OnBuy(IAPKeys.ProductKeys.BUNDLE_UNLOCK_SKATERS, 6, "In-App_6_Clicked");
 	}
 	
 	void OnBuyDoubleEXP ()
@@ -557,7 +557,7 @@ public class SkateShopHandler : UIController
 			return;
 		}
 			
-		OnBuy(IAPKeys.ProductKeys.PlayerShopItem2, 9, "In-App_9_Clicked");
+		OnBuy(IAPKeys.ProductKeys.BUNDLE_DOUBLE_EXP, 9, "In-App_9_Clicked");
 	}
 
 	void OnBuyQuadEXP()
@@ -568,7 +568,7 @@ public class SkateShopHandler : UIController
 			return;
 		}
 		
-		OnBuy(IAPKeys.ProductKeys.PlayerShopItem3, 10, "In-App_10_Clicked");
+		OnBuy(IAPKeys.ProductKeys.BUNDLE_QUAD_EXP, 10, "In-App_10_Clicked");
 	}
 
 	void OnBuyUnlockLevel5 ()
@@ -577,7 +577,7 @@ public class SkateShopHandler : UIController
 			UISoundController.GetInstance().PlaySoundById (UISound.LOCKED_SOUND);
 			return;
 		}
-		OnBuy(IAPKeys.ProductKeys.SkateParkBundle, 7, "In-App_7_Clicked");
+		OnBuy(IAPKeys.ProductKeys.BUNDLE_LEVEL_5, 7, "In-App_7_Clicked");
 	}
 	
 	void OnBuyUnlockLevel6 ()
@@ -587,7 +587,7 @@ public class SkateShopHandler : UIController
 			UISoundController.GetInstance ().PlaySoundById (UISound.LOCKED_SOUND);
 			return;
 		}
-		OnBuy(IAPKeys.ProductKeys.OceansideBundle, 8, "In-App_8_Clicked");
+		OnBuy(IAPKeys.ProductKeys.BUNDLE_LEVEL_6, 8, "In-App_8_Clicked");
 	}
 
 	void ShowBuyOverLay ()

@@ -73,7 +73,7 @@ public class SkatingGUIHandler : MonoBehaviour
 				GameObject uiButtonGO = null;
 				UIButton btn = null;
 		
-				if (DEVICE.IsTablet ()) {
+				if (DeviceSettingsController.IsTablet ()) {
 						UI_ELEMENTS_GO = Instantiate (Resources.Load (CONST.UI_PREFAB_BASE_PATH + CONST.GetResolutionText () + "/UI_elements_" + CONST.GetResolutionText () + "_TABLET" + CONST.PrefabLanguageSuffix)) as GameObject;
 						UI_ELEMENTS_GO.transform.localScale = new Vector3 (CONST.DELTA_RATIO, 1, 1) + LOCAL_SCALE_FIX;
 				} else {

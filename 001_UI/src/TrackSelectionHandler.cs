@@ -457,12 +457,12 @@ public class TrackSelectionHandler : UIController
 	
 	private void OnPurchase()
 	{
-		if(DorbeBex.RRApplication.internetReachability != NetworkReachability.NotReachable)
+		if(Application.internetReachability != NetworkReachability.NotReachable)
 		{
 			PlaySoundById(UISound.CLICK_SOUND);
 			
 			string description = string.Empty;
-			lastSelectedBundel = levelIndex == 4 ? IAPKeys.ProductKeys.PURCHASE_TRICKS_LEVEL_5 : IAPKeys.ProductKeys.PURCHASE_TRICKS_LEVEL_6;
+			lastSelectedBundel = levelIndex == 4 ? IAPKeys.ProductKeys.BUNDLE_LEVEL_5 : IAPKeys.ProductKeys.BUNDLE_LEVEL_6;
 			string strPrice = DorbeBex.DorbeBexs.GetInstance().IAP.GetFormattedPrice(DorbeBex.PluginDatabase.Instance.GetProductDefinition(lastSelectedBundel).ProductKey);
 			
 			if(levelIndex == 4)

@@ -303,11 +303,11 @@ public class UnlockController : MonoBehaviour {
 	}
 	
 	public static int GetBundelRespectPoint(string productId)
-	{	if (productId == DorbeBex.PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.PRODUCT_RESPECTSMALL).ProductKey) return 200;
-		if (productId == DorbeBex.PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.PRODUCT_RESPECTMIDIUM).ProductKey) return 500;
-		if (productId == DorbeBex.PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.PRODUCT_RESPECTLARGE).ProductKey) return 800;
-		if (productId == DorbeBex.PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.PRODUCT_RESPECTHUGE).ProductKey) return 1150;
-		if (productId == DorbeBex.PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.PRODUCT_UNLIMITED).ProductKey) return 999999;
+	{	if (productId == DorbeBex.PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_200_EXP).ProductKey) return 200;
+		if (productId == DorbeBex.PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_500_EXP).ProductKey) return 500;
+		if (productId == DorbeBex.PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_800_EXP).ProductKey) return 800;
+		if (productId == DorbeBex.PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_1150_EXP).ProductKey) return 1150;
+		if (productId == DorbeBex.PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_BUY_UNLIMITED).ProductKey) return 999999;
 		
 		return 0;
 	}

@@ -115,11 +115,11 @@ public class UpgradeHandler : UIController
     private void OnPurchase()
     {
 
-        if(RRApplication.internetReachability!=NetworkReachability.NotReachable)
+        if(Application.internetReachability!=NetworkReachability.NotReachable)
         {
             PlaySoundById(UISound.CLICK_SOUND);
 
-            string strPrice = DorbeBexs.GetInstance().IAP.GetFormattedPrice(PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.LITE_RECITER_TO_PAID_2).ProductKey);
+            string strPrice = DorbeBexs.GetInstance().IAP.GetFormattedPrice(PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_UPGRADE).ProductKey);
             
             if (strPrice == string.Empty)
             {
@@ -143,7 +143,7 @@ public class UpgradeHandler : UIController
     private void OnPurchaseConfirm()
     {
         ShowBuyOverLay();
-        DorbeBexs.GetInstance().IAP.PurchaseProduct(PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.LITE_RECITER_TO_PAID_2).ProductKey, 1);
+        DorbeBexs.GetInstance().IAP.PurchaseProduct(PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_UPGRADE).ProductKey, 1);
         
     }
 
@@ -178,7 +178,7 @@ public class UpgradeHandler : UIController
         {
             CancelInvoke("CleanUpShop");
             Invoke("CleanUpShop", CONST.IAP_TIME_OUT);
-            DorbeBexs.GetInstance().IAP.PurchaseProduct(PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.LITE_RECITER_TO_PAID_2).ProductKey, 1);
+            DorbeBexs.GetInstance().IAP.PurchaseProduct(PluginDatabase.Instance.GetProductDefinition(IAPKeys.ProductKeys.BUNDLE_UPGRADE).ProductKey, 1);
             
         }
     }

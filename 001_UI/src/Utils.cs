@@ -96,7 +96,7 @@ public class Utils {
 
     public static string GetUUID() {
         if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android) {
-            return RRSystemInfo.deviceUniqueIdentifier;
+            return SystemInfo.deviceUniqueIdentifier;
         }
 
         int tries = 0;

@@ -1,0 +1,9 @@
+namespace DorbeBex
+{
+	public enum eDeviceClass
+	{
+		Phone,
+		Tablet,
+		TV
+	}
+}

@@ -1,0 +1,7 @@
+namespace DorbeBex
+{
+	public enum eNotificationType
+	{
+		Repeated
+	}
+}

@@ -1,0 +1,8 @@
+namespace DorbeBex
+{
+	public enum ePurchaseSuccessReason
+	{
+		eGoogleAndiOS,
+		eRestored
+	}
+}

@@ -1,0 +1,8 @@
+namespace FenmeRen
+{
+	public enum AdType
+	{
+		Banner,
+		MediumRectangle
+	}
+}

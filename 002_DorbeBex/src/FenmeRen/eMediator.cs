@@ -1,0 +1,9 @@
+namespace FenmeRen
+{
+	public enum eMediator
+	{
+		AdMob,
+		Fyber,
+		MoPub
+	}
+}

@@ -1,0 +1,9 @@
+namespace FenmeRen
+{
+	public enum ePlacementId
+	{
+		Banner,
+		MediumRectangle,
+		Interstitial
+	}
+}

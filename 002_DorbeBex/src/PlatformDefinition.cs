@@ -1,0 +1,7 @@
+using System;
+
+// The settings of one platform (store); AndroidDefinition and its store definitions build on it.
+[Serializable]
+public class PlatformDefinition : BasePluginDefinition
+{
+}
