@@ -583,7 +583,7 @@ public class PopUpController : UIController {
 	
 	
 
-	public void ShowSmallInfoPopup(string txtMsg, string title, MonoBehaviour callBackMono, string onDone, bool onlyClose = false)
+	public void ShowSmallInfoPopup(string txtMsg, string title, MonoBehaviour callBackMono, string onDone = null, bool onlyClose = false)
 	{
 		isActive = true;
 		isTakingUsername = false;
@@ -841,7 +841,7 @@ public class PopUpController : UIController {
 		}
 	}
 	
-	public void ShowLargeYesNoPopup(string txtMsg, string title, MonoBehaviour callBackMono, string onYes, string onNo)
+	public void ShowLargeYesNoPopup(string txtMsg, string title, MonoBehaviour callBackMono, string onYes, string onNo = null)
 	{
 		isActive = true;
 		isTakingUsername = false;
@@ -1107,7 +1107,7 @@ public class PopUpController : UIController {
 		}
 	}
 	
-	public void TakeUserName(string txtMsg, MonoBehaviour callBackMono, string yesCallBack, string cancelCallBack, bool hideCancel = false, bool openNativeKeyboard = true)
+	public void TakeUserName(string txtMsg, MonoBehaviour callBackMono, string yesCallBack, string cancelCallBack = null, bool hideCancel = false, bool openNativeKeyboard = true)
 	{
 		isActive = true;
 		isTwitterInput = false;

@@ -1,0 +1,5 @@
+// The kinds of controller RRInput reads.
+public enum eControllerType
+{
+	Keyboard
+}
