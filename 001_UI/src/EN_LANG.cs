@@ -10,6 +10,10 @@ public class EN_LANG
 	public const string CONFIRM_TITLE			= "CONFIRM";
 	public const string PURCHASE_TITLE			= "PURCHASE SUCCESSFUL";
 	public const string SUCCESSFUL_TEXT			= "SUCCESSFUL";
+	public const string PURCHASE_DONE			= "Thank you! {0} has been added to your game.";
+	public const string FREE_EXP_VIDEO			= "Watch a short video to earn free EXP?";
+	public const string FREE_EXP_RECEIVED		= "You earned {0} free EXP!";
+	public const string FREE_EXP_NOT_AVAILABLE	= "No free EXP offer is available right now. Please try again later.";
 	public const string ERASE_TITLE				= "ERASE PROFILE";
 	public const string RESET_TITLE				= "RESET PROFILE";
 	public const string OPTION_TITLE			= "OPTIONS";

@@ -142,7 +142,9 @@ public enum UnlockKey
 
 	Achievement_Sp_Trick,
 	Achievement_MinScore,
-	Achievement_MinCombo
+	Achievement_MinCombo,
+	Achievement_AllPickups,
+	Achievement_SecretArea
 }
 
 // The names are stored in PlayerPrefs keys (index + "_" + name).

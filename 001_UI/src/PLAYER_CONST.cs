@@ -33,6 +33,10 @@ public class PLAYER_CONST
 
 	// Top speed of a skater, in the engine's units (its fastest landing class starts at 1.5).
 	public const float MAX_SPEED				= 1.5f;
+	// Ollie pop, spin and balance of a skater at stat 100, in the engine's units (its kick pop is 4.5).
+	public const float MAX_OLLIE				= 6f;
+	public const float MAX_SPIN				= 1f;
+	public const float MAX_BALANCE				= 1f;
 
 	// Goals of the location being played; TrackSelectionHandler.OnContinue sets them per location.
 	public static int MIN_ACHI_SCORE			= 2000;

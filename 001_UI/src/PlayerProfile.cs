@@ -53,7 +53,7 @@ public class PlayerProfile
 	private static readonly UnlockKey[] ACHIEVEMENT_KEYS = new UnlockKey[]
 	{
 		UnlockKey.Achievement_MinScore, UnlockKey.Achievement_MinCombo, UnlockKey.Achievement_Sp_Trick,
-		UnlockKey.Achievement_SecretArea, UnlockKey.Achievement_AllPickups
+		UnlockKey.Achievement_AllPickups, UnlockKey.Achievement_SecretArea
 	};
 
 	#endregion
@@ -458,16 +458,17 @@ public class PlayerProfile
 
 	#region Progress
 
-	// Share of everything to reach (goals, locations, skaters and outfits, boards, trucks and wheels), in percent
+	// Share of everything to reach, in percent (PLAYER_CONST.UpdateProgression works it out)
+	private int m_progress;
+
 	public int Progress
 	{
 		get
 		{
-			int reached = GetTotalAchievement() + TotalUnlockedLevel() + TotalUnlockedCharacter() + TotalUnlockedOutfit()
-						+ TotalUnlockedBoard() + TotalUnlockedTruck() + TotalUnlockedWheel();
-			int total = TOTAL_PROFILE_ACHIEVEMENT + TOTAL_PROFILE_LEVEL + TOTAL_PROFILE_CHAR_OUTFIT + TOTAL_PROFILE_BOARD_TRUCK_WHEEL;
-			return reached * 100 / total;
+			PLAYER_CONST.UpdateProgression(this);
+			return m_progress;
 		}
+		set { m_progress = value; }
 	}
 
 	// The congratulations screen comes once, after every goal of every regular location is reached

@@ -118,6 +118,9 @@ public class UIButton : MonoBehaviour
 
 	public void SetOffset(Vector3 o) { m_offset = o; }
 
+	// the touch area follows the sprite; a plain stand-in has no collider to rebuild
+	public void UpdateCollider() {}
+
 	// the part of the sprite still drawn, from the left and from the right
 	public float truncateLeft, truncateRight;
 	public void TruncateRight(float pct) { truncateRight = Mathf.Clamp01(pct); }
