@@ -52,7 +52,14 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "rr_skate_data");
+		static string s_dataPath = Path.Combine(Path.GetTempPath(), "rr_skate_data");
+
+		// the app's own data folder; it always exists, as on a device
+		public static string persistentDataPath
+		{
+			get { Directory.CreateDirectory(s_dataPath); return s_dataPath; }
+			set { s_dataPath = value; }
+		}
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isPlaying { get { return true; } }
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
