@@ -8,7 +8,7 @@ using UnityEngine;
 //   Action0..3 : left/up/right/down = arrows or A/W/D/S (the d-pad), Axis0/Axis1 read from them
 //   Action4    : J or Space (ollie)   Action5 : H (grab)
 //   Action6    : U (grind)            Action7 : K (kick)
-// The keyboard is in use from the start; a touch on the screen leaves it until the next key.
+// The keyboard is in use from its first key on; a touch on the screen leaves it until the next key.
 public class RRControllerKeyboard : RRControllerBase
 {
 	private bool m_onlyNavWithArrows = false;
@@ -18,11 +18,6 @@ public class RRControllerKeyboard : RRControllerBase
 	{
 		get { return m_onlyNavWithArrows; }
 		set { m_onlyNavWithArrows = value; }
-	}
-
-	public RRControllerKeyboard()
-	{
-		m_isActive = true;
 	}
 
 	public override eControllerType ControllerType
