@@ -75,7 +75,10 @@ namespace UnityEngine
 				foreach (Component c in go.m_components)
 					if (type.IsInstanceOfType(c)) found.Add(c);
 			}
-			return found.ToArray();
+			// an array of the asked type, as Unity gives, so that callers may cast it
+			var typed = (Object[])Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < found.Count; i++) typed[i] = found[i];
+			return typed;
 		}
 	}
 

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using FenmeRen;
 
@@ -11,7 +10,6 @@ namespace DorbeBex
 		const string GAME_OBJECT_NAME = "DorbeBex";
 
 		static DorbeBexs s_instance;
-		static string s_crashReportInfo;
 
 		GameObject m_gameObject;
 
@@ -82,20 +80,10 @@ namespace DorbeBex
 			return m_gameObject.AddComponent<TBase>();
 		}
 
-		// Reports the crashes (unhandled exceptions) of this run with the project, version and user.
+		// Unity's crash reporting service is not on this platform.
 		public void EnableUnityCrashReporting(string aProjectId, string aGameVersion, string aUserId)
 		{
-			if(s_crashReportInfo == null)
-			{
-				AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
-			}
-			s_crashReportInfo = "project " + aProjectId + ", version " + aGameVersion + ", user " + aUserId;
-			Debug.Log("<color=green>Crash reporting enabled: " + s_crashReportInfo + "</color>");
-		}
-
-		static void OnUnhandledException(object aSender, UnhandledExceptionEventArgs aArgs)
-		{
-			Debug.LogError("Crash report (" + s_crashReportInfo + "): " + aArgs.ExceptionObject);
+			RRDebugLog.Log("Crash reporting for " + aProjectId + " " + aGameVersion + ": this functionality is not supported by this platform.");
 		}
 	}
 }
