@@ -10,6 +10,8 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		Application.persistentDataPath = Environment.GetEnvironmentVariable("RR_DATA") ?? Path.Combine(Environment.CurrentDirectory, "data");
+		Screen.width = 800;
+		Screen.height = 480;
 		Scenes.Register();
 		Engine.LoadScene(args.Length > 0 ? args[0] : Engine.Scenes[0].Key);
 		string line;
