@@ -47,6 +47,8 @@ public static class Scenes
 		Engine.AddScene(CONST.UPGRADE_LITE, () => Screen("UpgradeHandler", typeof(UpgradeHandler)));
 		// the results screen: the leaderboard (its Continue resets the run's record)
 		Engine.AddScene(CONST.SESSION_RESULT, () => Screen("LeaderBoardHandler", typeof(LeaderBoardHandler)));
+		foreach (string level in new[] { CONST.LEVEL_1, CONST.LEVEL_2, CONST.LEVEL_3, CONST.LEVEL_4, CONST.LEVEL_5, CONST.LEVEL_6 })
+			Engine.AddScene(level, GameScene);
 		// classes that are not in the code: empty scenes
 		Engine.AddScene(CONST.MULTI_PLAYER, () => {});
 		Engine.AddScene("MainTestScene", () => {});
@@ -57,6 +59,49 @@ public static class Scenes
 			Engine.AddScene(screen.Name, () => Screen(screen.Name, screen));
 		}
 	}
+
+	// A skating location: the game's scripts and the named objects SkatingEngine, SkatingRailHandler
+	// and ShaderLightMapData look up; the character comes from the profile at run time.
+	static void GameScene()
+	{
+		Screen("GameController", typeof(GameController));
+		var mainCamera = Screen("MainCamera", typeof(Camera));
+		mainCamera.tag = "MainCamera";
+		var intro = Screen("GameIntroHandler", typeof(GameIntroHandler)).GetComponent<GameIntroHandler>();
+		intro.introGOList = new GameObject[4];
+		for (int i = 0; i < 4; i++) intro.introGOList[i] = Screen("IntroCamera" + (i + 1), typeof(Camera));
+		intro.mainCamera = mainCamera.GetComponent<Camera>();
+		Screen("SkatingGUIHandler", typeof(SkatingGUIHandler));
+		Screen("SkatingScoreHandler", typeof(SkatingScoreHandler));
+		Screen("SkatingVoiceOverHandler", typeof(AudioSource), typeof(SkatingVoiceOverHandler));
+
+		Place(Parent("Char_Lmap_controller", "Loc_LMw_Start", "Loc_LMw_End").transform.GetChild(1), 100f, 0f, 100f);
+		Place(Screen("stopfallbox_box").transform, 0f, -20f, 0f);
+		Parent("proxy_main", "proxy_terrainmapper", "proxy_campos_end", "proxy_colbox_f", "proxy_colbox_b", "proxy_colbox_l", "proxy_colbox_r");
+		Parent("proxy_cambox_root", "proxy_cambox_tail", "proxy_campos_1", "proxy_campos_2", "proxy_campos_3");
+		foreach (string proxy in new[] { "proxy_surface_rot", "proxy_surface_rotation", "proxy_switch_pointer", "proxy_balance", "proxy_r360", "proxy_node_follow" })
+			Screen(proxy);
+		Place(Screen("startPosition01").transform, 0f, 5f, 0f);
+
+		// the ground the skater rolls on, and a rail along it
+		Transform ground = Parent("collision", "ground_mesh").transform.GetChild(0);
+		Place(ground, 0f, -0.5f, 0f);
+		ground.localScale = new Vector3(200f, 1f, 200f);
+		Transform rail = Parent("raildata", "node_1", "node_2", "node_3").transform;
+		for (int i = 0; i < rail.childCount; i++) Place(rail.GetChild(i), 5f, 0.5f, 10f + i * 5f);
+		Parent("restart", "restart_1");
+		Transform environment = Parent("environment", "pickup_1", "pickup_2", "pickup_3", "pickup_4", "secret_1", "special_trick_1").transform;
+		for (int i = 0; i < 4; i++) environment.GetChild(i).gameObject.AddComponent<Renderer>();
+	}
+
+	static GameObject Parent(string name, params string[] children)
+	{
+		var go = new GameObject(name);
+		foreach (string child in children) new GameObject(child).transform.parent = go.transform;
+		return go;
+	}
+
+	static void Place(Transform t, float x, float y, float z) { t.position = new Vector3(x, y, z); }
 
 	static GameObject Screen(string name, params Type[] components)
 	{
