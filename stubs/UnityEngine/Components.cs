@@ -14,12 +14,9 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public Material material { get { return m_materials[0]; } set { m_materials[0] = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return m_materials; } set { m_materials = value; } }
-		public Material[] sharedMaterials { get { return m_materials; } set { m_materials = value; } }
 	}
 
-	public class MeshRenderer : Renderer {}
 
 	public class SkinnedMeshRenderer : Renderer
 	{
@@ -96,9 +93,6 @@ namespace UnityEngine
 		public bool Play(string name) { m_playing = name; this[name].time = 0f; this[name].enabled = true; return true; }
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
-		public void Blend(string name) { this[name].enabled = true; }
-		public void Blend(string name, float targetWeight) { this[name].weight = targetWeight; }
-		public void Blend(string name, float targetWeight, float fadeLength) { this[name].weight = targetWeight; }
 		public void Stop() { m_playing = null; }
 		public void Stop(string name) { if (m_playing == name) m_playing = null; }
 	}

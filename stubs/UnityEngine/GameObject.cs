@@ -142,13 +142,7 @@ namespace UnityEngine
 			return Engine.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.AllGameObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-		}
 	}
 }

@@ -192,25 +192,6 @@ namespace UnityEngine
 			return result is IEnumerator ? StartCoroutine((IEnumerator)result) : null;
 		}
 
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in m_coroutines.ToArray())
-				if (c.routine != null && c.routine.GetType().Name.Contains("<" + methodName + ">")) c.done = true;
-			m_coroutines.RemoveAll(c => c.done);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in m_coroutines) if (c.routine == routine) c.done = true;
-			m_coroutines.RemoveAll(c => c.done);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null) routine.done = true;
-			m_coroutines.RemoveAll(c => c.done);
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in m_coroutines) c.done = true;

@@ -247,7 +247,6 @@ namespace UnityEngine
 		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
 
 		public void SetTexture(string property, Texture texture) { m_values[property] = texture; if (property == "_MainTex") mainTexture = texture; }
-		public Texture GetTexture(string property) { object v; return m_values.TryGetValue(property, out v) ? v as Texture : null; }
 		public void SetVector(string property, Vector4 vector) { m_values[property] = vector; }
 		public Vector4 GetVector(string property) { object v; return m_values.TryGetValue(property, out v) && v is Vector4 ? (Vector4)v : Vector4.zero; }
 		public void SetTextureOffset(string property, Vector2 offset) { m_values[property + "_ST_offset"] = offset; }

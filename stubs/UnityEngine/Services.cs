@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
@@ -128,7 +127,6 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_queued = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
 		static readonly List<Touch> s_touches = new List<Touch>();
 
 		public static Vector3 acceleration = new Vector3(0f, 0f, -1f);
@@ -138,13 +136,10 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			s_up.Clear();
-			s_up.UnionWith(s_held);
 			s_down.Clear();
 			s_down.UnionWith(s_queued);
 			s_held.Clear();
 			s_held.UnionWith(s_queued);
-			s_up.ExceptWith(s_held);
 			s_queued.Clear();
 		}
 
@@ -152,16 +147,13 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			s_queued.Clear(); s_down.Clear(); s_held.Clear(); s_up.Clear(); s_touches.Clear();
+			s_queued.Clear(); s_down.Clear(); s_held.Clear(); s_touches.Clear();
 		}
 
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
-		public static bool anyKeyDown { get { return s_down.Count > 0; } }
 
 		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
 
 		public static int touchCount { get { return s_touches.Count; } }
