@@ -1,6 +1,6 @@
 // The start: plays Unity's part. It loads the first scene (or the one named on the command
 // line), runs frames and reads the player's input from standard input, one command a line:
-// frames N, tap NAME, key NAME, gui LABEL, type TEXT, show, quit.
+// frames N, tap NAME, key NAME, hold KEY N, swipe X0 Y0 X1 Y1, gui LABEL, type TEXT, show, quit.
 using System;
 using System.IO;
 using UnityEngine;
@@ -32,6 +32,8 @@ public static class Program
 			case "frames": Engine.Run(int.Parse(arg)); break;
 			case "tap": if (!Engine.Tap(arg)) Console.WriteLine("> no active control named " + arg); Engine.Run(1); break;
 			case "key": Engine.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg)); Engine.Run(1); break;
+			case "hold": Engine.Hold((KeyCode)Enum.Parse(typeof(KeyCode), arg.Split(' ')[0]), int.Parse(arg.Split(' ')[1])); Engine.Run(1); break;
+			case "swipe": float[] p = Array.ConvertAll(arg.Split(' '), float.Parse); Engine.Swipe(p[0], p[1], p[2], p[3]); Engine.Run(2); break;
 			case "gui": Engine.Gui(arg); Engine.Run(1); break;
 			case "type": if (!Engine.Type(arg)) Console.WriteLine("> no keyboard is open"); Engine.Run(1); break;
 			case "show": Console.Write(Engine.Show()); break;

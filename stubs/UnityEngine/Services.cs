@@ -128,11 +128,19 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
 		static readonly List<Touch> s_touches = new List<Touch>();
+		static readonly Dictionary<KeyCode, int> s_holding = new Dictionary<KeyCode, int>();
+		static readonly Queue<Touch[]> s_touchFrames = new Queue<Touch[]>();
 
 		public static Vector3 acceleration = new Vector3(0f, 0f, -1f);
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 
 		internal static void Queue(KeyCode key) { s_queued.Add(key); }
+
+		// the key goes down on the next frame and stays held for that many frames
+		internal static void Hold(KeyCode key, int frames) { s_queued.Add(key); s_holding[key] = frames; }
+
+		// one set of touches a frame, from the next frame on
+		internal static void QueueTouches(params Touch[][] frames) { foreach (Touch[] t in frames) s_touchFrames.Enqueue(t); }
 
 		internal static void BeginFrame()
 		{
@@ -141,13 +149,20 @@ namespace UnityEngine
 			s_held.Clear();
 			s_held.UnionWith(s_queued);
 			s_queued.Clear();
+			foreach (KeyCode key in s_holding.Keys.ToList())
+			{
+				s_held.Add(key);
+				if (--s_holding[key] <= 0) s_holding.Remove(key);
+			}
+			s_touches.Clear();
+			if (s_touchFrames.Count > 0) s_touches.AddRange(s_touchFrames.Dequeue());
 		}
 
 		internal static void EndFrame() {}
 
 		internal static void Reset()
 		{
-			s_queued.Clear(); s_down.Clear(); s_held.Clear(); s_touches.Clear();
+			s_queued.Clear(); s_down.Clear(); s_held.Clear(); s_touches.Clear(); s_holding.Clear(); s_touchFrames.Clear();
 		}
 
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
