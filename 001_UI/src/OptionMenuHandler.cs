@@ -1073,7 +1073,7 @@ public class OptionMenuHandler : UIController
             }
         }
 
-        _existing.Name = textInput;
+        _existing.Name = textInput.ToUpper();
 
         // REFRESH UI
         DisplayProfileDetail(selectedProfileIndex);
