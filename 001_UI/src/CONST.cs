@@ -312,6 +312,9 @@ public static class CONST
 
 		// the 8 skaters
 		CharacterProfile.GenerateProfile();
+
+		// a start goes through the loading scene to the main menu, not to the scene the last run left
+		PlayerPrefs.DeleteKey(KEY_CURRENT_SCENE);
 	}
 
 	// Lighter effects and character shaders on small (low end) screens
