@@ -13,7 +13,7 @@ namespace Prime31
 	{
 		public static void showEmailComposer(string toAddress, string subject, string text, bool isHTML)
 		{
-			Debug.Log("EtceteraAndroid.showEmailComposer: " + subject);
+			Debug.Log("EtceteraAndroid.showEmailComposer: " + subject + " / " + text);
 		}
 	}
 
@@ -23,7 +23,7 @@ namespace Prime31
 		public static void logEvent(string eventName, bool isTimed = false) { Debug.Log("FlurryAnalytics.logEvent: " + eventName); }
 		public static void logEvent(string eventName, Dictionary<string, string> parameters, bool isTimed = false)
 		{
-			Debug.Log("FlurryAnalytics.logEvent: " + eventName);
+			Debug.Log("FlurryAnalytics.logEvent: " + eventName + " " + string.Join(", ", parameters));
 		}
 	}
 

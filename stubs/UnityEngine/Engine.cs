@@ -46,8 +46,13 @@ namespace UnityEngine
 		/// <summary>Forgets every object, pending input and error, as at a new start of the program.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in s_roots.ToList()) DestroyNow(go);
-			s_roots.Clear();
+			// an object made while the others go (by an OnDisable or OnDestroy) goes too
+			while (s_roots.Count > 0)
+			{
+				List<GameObject> roots = s_roots.ToList();
+				s_roots.Clear();
+				foreach (GameObject go in roots) DestroyNow(go);
+			}
 			s_destroyQueue.Clear();
 			s_pendingAwake.Clear();
 			s_pendingScene = null;

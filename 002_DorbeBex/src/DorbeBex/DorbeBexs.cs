@@ -54,6 +54,7 @@ namespace DorbeBex
 			AppPermission = AddModule<RRAppPermission, RRAndroidAppPermission>();
 			Dolby = AddModule<RRDolby, RRDolbyAndroid>();
 			Mail = AddModule<RRMail, RRMailAndroid>();
+			LocalNotification = AddModule<RRLocalNotification, RRLocalNotificationAndroid>();
 			Screen = AddModule<RRScreen, RRScreenAndroid>();
 			Twitter = AddModule<RRTwitter, RRTwitterAndroid>();
 
@@ -63,7 +64,6 @@ namespace DorbeBex
 			GameNetwork = m_gameObject.AddComponent<RRGameNetwork>();
 			IAP = m_gameObject.AddComponent<RRIAP>();
 			LicenseChecker = m_gameObject.AddComponent<RRLicenseChecker>();
-			LocalNotification = m_gameObject.AddComponent<RRLocalNotification>();
 			MarketUserReview = m_gameObject.AddComponent<RRMarketUserReview>();
 			MediaPlaylist = m_gameObject.AddComponent<RRMediaPlaylist>();
 			MediationController = m_gameObject.AddComponent<FenmeRenController>();

@@ -121,14 +121,10 @@ namespace FenmeRen
 		#endregion
 
 		#region Rewards: video and offer wall
+		// a reward the player can have now: a video or an offer wall that has loaded
 		public bool HasRewardSupport()
 		{
-			foreach (IFenmeRen mediator in m_mediators)
-			{
-				if (mediator.HasVideoAdSupport() || mediator.HasOfferSupport())
-					return true;
-			}
-			return false;
+			return HasVideoAdLoaded() || HasOfferLoaded();
 		}
 
 		public void RequestVideoAd()
