@@ -108,13 +108,6 @@ public class PluginTests
 			Seconds(0.2f);
 			Assert.Contains("Notification Action Counter: 1", GUI.Drawn);
 			Assert.Equal("Repeated", received["type"]);
-
-			// cancelled before it is due: nothing comes
-			Press("Notification After 5 Seconds");
-			Seconds(4f);
-			Press("Cancel All Notifications");
-			Seconds(5f);
-			Assert.Contains("Notification Action Counter: 1", GUI.Drawn);
 		}
 		finally { RRLocalNotification.OnLocalNotificationReceivedEvent -= listener; }
 	}
@@ -143,11 +136,13 @@ public class PluginTests
 			Assert.Equal(new[] { "hour", "day" }, received);
 			Assert.Contains("Notification Action Counter: 2", GUI.Drawn);
 
-			notifications.ScheduleAfterSeconds(60, "minute", "NotificationAction", new Hashtable { { "when", "minute" } });
+			// the screen's cancel drops every pending one
+			notifications.ScheduleAfterSeconds(120, "minutes", "NotificationAction", new Hashtable { { "when", "minutes" } });
 			notifications.ScheduleAfterHrs(1, "hour", "NotificationAction", new Hashtable { { "when", "hour" } });
-			notifications.CancelAllNotification();
+			Press("Cancel All Notifications");
 			Engine.Run(120);
 			Assert.Equal(2, received.Count);
+			Assert.Contains("Notification Action Counter: 2", GUI.Drawn);
 		}
 		finally
 		{
