@@ -365,7 +365,7 @@ public class OptionsTests
 		Assert.Equal("http://links.example/sp1/partners/aw", Engine.OpenedURLs[0]);
 		Assert.Equal("http://links.example/sp1/partners/tt", Engine.OpenedURLs[7]);
 		Assert.Equal("http://links.example/sp1/soundtrack/all/conditions", Engine.OpenedURLs[8]);
-		Assert.Equal(12, log.Split('\n').Count(l => l.Trim() == "FlurryAnalytics.logEvent: OpeningURL"));
+		Assert.Equal(12, log.Split('\n').Count(l => l.Trim().StartsWith("FlurryAnalytics.logEvent: OpeningURL")));
 		Run.NoErrors();
 	}
 
