@@ -46,8 +46,9 @@ namespace UnityEngine
 		/// <summary>Forgets every object, pending input and error, as at a new start of the program.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in s_roots.ToList()) DestroyNow(go);
-			s_roots.Clear();
+			// objects that an OnDisable or OnDestroy makes on the way go too
+			while (s_roots.Count > 0)
+				foreach (GameObject go in s_roots.ToList()) DestroyNow(go);
 			s_destroyQueue.Clear();
 			s_pendingAwake.Clear();
 			s_pendingScene = null;

@@ -53,6 +53,7 @@ namespace DorbeBex
 			Analytics = AddModule<RRAnalytics, RRAnalyticsAndroid>();
 			AppPermission = AddModule<RRAppPermission, RRAndroidAppPermission>();
 			Dolby = AddModule<RRDolby, RRDolbyAndroid>();
+			IAP = AddModule<RRIAP, RRIAPAndroid>();
 			Mail = AddModule<RRMail, RRMailAndroid>();
 			Screen = AddModule<RRScreen, RRScreenAndroid>();
 			Twitter = AddModule<RRTwitter, RRTwitterAndroid>();
@@ -61,7 +62,6 @@ namespace DorbeBex
 			Alert = m_gameObject.AddComponent<RRAlert>();
 			DailyReward = m_gameObject.AddComponent<RRDailyReward>();
 			GameNetwork = m_gameObject.AddComponent<RRGameNetwork>();
-			IAP = m_gameObject.AddComponent<RRIAP>();
 			LicenseChecker = m_gameObject.AddComponent<RRLicenseChecker>();
 			LocalNotification = m_gameObject.AddComponent<RRLocalNotification>();
 			MarketUserReview = m_gameObject.AddComponent<RRMarketUserReview>();
