@@ -38,7 +38,7 @@ public class ShopTests : IDisposable
 		Run.ToMainMenu();
 		Run.Tap("BUY_POINT");
 		Run.UntilScene(CONST.SKATE_SHOP);
-		Engine.Run(30);
+		Engine.Run(30);   // the store's price list comes a moment after the start
 	}
 
 	static void ToUpgrade()
@@ -46,7 +46,7 @@ public class ShopTests : IDisposable
 		Run.ToMainMenu();
 		Run.Tap("FULL_VERSION");
 		Run.UntilScene(CONST.UPGRADE_LITE);
-		Engine.Run(30);
+		Engine.Run(30);   // the store's price list comes a moment after the start
 	}
 
 	// Yes to the price pop-up: the spinner and the input lock until the store answers
@@ -66,14 +66,13 @@ public class ShopTests : IDisposable
 		Assert.Null(Run.Find("ActivitySpinner"));
 	}
 
-	static void RestoreInOptions()
+	static void ToProfiles()
 	{
 		Run.ToMainMenu();
 		Run.Tap("OPTIONS");
 		Run.UntilScene(CONST.OPTION_MENU);
 		Engine.Run(5);
 		Run.Tap("PROFILES_BTN");
-		WaitForTheStore("BTN_RESTORE");
 	}
 
 	static bool Grey(string button) { return Run.Find(button).GetComponent<Renderer>().material.color == Color.gray; }
@@ -82,23 +81,26 @@ public class ShopTests : IDisposable
 	public void EveryBuyButtonAsksThePriceAndTheStoreLeavesItUnpaid()
 	{
 		ToShop();
-		var names = new[] {
-			new[] { "BTN_100_EXP", "in_app_popop_poseur_bundle" }, new[] { "BTN_250_EXP", "in_app_popop_amateur_bundle" },
-			new[] { "BTN_500_EXP", "in_app_popop_novice_bundle" }, new[] { "BTN_700_EXP", "in_app_popop_pro_bundle" },
-			new[] { "BTN_UNLIM_EXP", "in_app_popop_unlimitedexp_items" }, new[] { "BTN_DOUBLE_EXP", "in_app_popop_doubleexp_items" },
-			new[] { "BTN_QUAD_EXP", "in_app_popop_quadexp_items" }, new[] { "BTN_RIGHT_ARROW", null },
-			new[] { "BTN_UNLOCK_ALL_SKATERS", "in_app_popop_unlockriders_items" },
-			new[] { "BTN_LEVEL_5", "in_app_popop_skatepark_items" }, new[] { "BTN_LEVEL_6", "in_app_popop_oceanside_items" } };
-		foreach (string[] buy in names)
+		var pages = new[] {
+			new[] { "BTN_100_EXP", "poseur_bundle", "BTN_250_EXP", "amateur_bundle", "BTN_500_EXP", "novice_bundle",
+				"BTN_700_EXP", "pro_bundle", "BTN_UNLIM_EXP", "unlimitedexp_items", "BTN_DOUBLE_EXP", "doubleexp_items",
+				"BTN_QUAD_EXP", "quadexp_items" },
+			new[] { "BTN_UNLOCK_ALL_SKATERS", "unlockriders_items", "BTN_LEVEL_5", "skatepark_items", "BTN_LEVEL_6", "oceanside_items" } };
+		foreach (string[] page in pages)
 		{
-			if (buy[1] == null) { Run.Tap(buy[0]); continue; }
-			Run.Tap(buy[0]);
-			Assert.Contains(string.Format(Language.Get("in_app_popup_desc_purchase_confirm"), Language.Get(buy[1]), PRICE).ToUpper(), Body);
-			Run.Tap("BTN_NO");
-			PayFor(buy[0]);
-			Assert.Contains(EN_LANG.IN_APP_ERROR.ToUpper(), Body);
-			Run.Tap("BTN_CLOSE");
+			for (int i = 0; i < page.Length; i += 2)
+			{
+				Run.Tap(page[i]);
+				string item = Language.Get("in_app_popop_" + page[i + 1]);
+				Assert.Contains(string.Format(Language.Get("in_app_popup_desc_purchase_confirm"), item, PRICE).ToUpper(), Body);
+				Run.Tap("BTN_NO");
+				PayFor(page[i]);
+				Assert.Contains(EN_LANG.IN_APP_ERROR.ToUpper(), Body);
+				Run.Tap("BTN_CLOSE");
+			}
+			Run.Tap("BTN_RIGHT_ARROW");
 		}
+		Run.Tap("BTN_RIGHT_ARROW");
 		Assert.Equal(PLAYER_CONST.DEFAULT_EXP_PTS, Profile.ExpPoint);
 
 		// the Lite build does not sell all locations: the button is grey and refused
@@ -109,7 +111,7 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
-	public void WithoutInternetTheShopAndTheUpgradeShowTheConnectionError()
+	public void WithoutInternetPurchasesShowTheConnectionErrorAndRestoresTimeOut()
 	{
 		ToShop();
 		Application.internetReachability = NetworkReachability.NotReachable;
@@ -117,11 +119,22 @@ public class ShopTests : IDisposable
 		Assert.Contains(EN_LANG.CONNECTION_ERROR.ToUpper(), Body);
 		Run.Tap("BTN_CLOSE");
 
+		// a start offline: the store is not set up
 		ToUpgrade();
-		Application.internetReachability = NetworkReachability.NotReachable;
+		Assert.False(DorbeBexs.GetInstance().IAP.HasInitialized());
 		Run.Tap("PURCHASE");
 		Assert.Contains(EN_LANG.CONNECTION_ERROR.ToUpper(), Body);
 		Assert.Null(Run.Find("ActivitySpinner"));
+
+		// a restore fails: the spinner closes by itself, the input comes back at the time-out
+		ToProfiles();
+		Run.Tap("BTN_RESTORE");
+		Engine.Run(40);
+		Assert.True(UIManager.instance.blockInput);
+		Engine.Run((int)(CONST.IAP_TIME_OUT * 30));
+		Assert.False(UIManager.instance.blockInput);
+		Assert.Null(Run.Find("ActivitySpinner"));
+		Assert.False(Run.PopupOpen);
 		Run.NoErrors();
 	}
 
@@ -197,7 +210,8 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void RestoreWithNothingToRestoreClosesTheSpinnerQuietly()
 	{
-		RestoreInOptions();
+		ToProfiles();
+		WaitForTheStore("BTN_RESTORE");
 		Assert.False(Run.PopupOpen);
 		Run.NoErrors();
 	}
@@ -288,7 +302,8 @@ public class ShopTests : IDisposable
 	public void RestoredPurchasesAreGrantedAsPurchasesAre()
 	{
 		BillingService.TestPaid = new[] { Id(IAPKeys.ProductKeys.BUNDLE_UNLOCK_LEVELS), Id(IAPKeys.ProductKeys.BUNDLE_DOUBLE_EXP) };
-		RestoreInOptions();
+		ToProfiles();
+		WaitForTheStore("BTN_RESTORE");
 		Assert.True(Profile.AllRegularLevelsUnlocked());
 		Assert.True(Profile.UnlockDoubleEXPGenerator);
 		Assert.Contains(EN_LANG.IAP_RESTORED.ToUpper(), Body);
