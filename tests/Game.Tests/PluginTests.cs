@@ -171,16 +171,14 @@ public class PluginTests
 		Run.Tap("PROFILES_BTN");
 		Run.Tap("BTN_RESTORE");
 		Assert.Equal("Loading...", Run.Text("ActivitySpinner"));
+		Seconds(1f);
+		Assert.Null(Run.Find("ActivitySpinner"));
+
+		// nobody closes it: it goes after its delay
+		DorbeBexs.GetInstance().ActivityView.SetActivityViewEnabled(true, 10f);
 		Seconds(9.5f);
 		Assert.NotNull(Run.Find("ActivitySpinner"));
 		Seconds(0.6f);
-		Assert.Null(Run.Find("ActivitySpinner"));
-
-		DorbeBexs.GetInstance().ActivityView.SetActivityViewEnabled(true, 0f);
-		Engine.Run(1);
-		Assert.NotNull(Run.Find("ActivitySpinner"));
-		DorbeBexs.GetInstance().ActivityView.SetActivityViewEnabled(false, 0f);
-		Engine.Run(1);
 		Assert.Null(Run.Find("ActivitySpinner"));
 	}
 

@@ -53,6 +53,7 @@ namespace DorbeBex
 			Analytics = AddModule<RRAnalytics, RRAnalyticsAndroid>();
 			AppPermission = AddModule<RRAppPermission, RRAndroidAppPermission>();
 			Dolby = AddModule<RRDolby, RRDolbyAndroid>();
+			IAP = AddModule<RRIAP, RRIAPAndroid>();
 			Mail = AddModule<RRMail, RRMailAndroid>();
 			LocalNotification = AddModule<RRLocalNotification, RRLocalNotificationAndroid>();
 			Screen = AddModule<RRScreen, RRScreenAndroid>();
@@ -62,7 +63,6 @@ namespace DorbeBex
 			Alert = m_gameObject.AddComponent<RRAlert>();
 			DailyReward = m_gameObject.AddComponent<RRDailyReward>();
 			GameNetwork = m_gameObject.AddComponent<RRGameNetwork>();
-			IAP = m_gameObject.AddComponent<RRIAP>();
 			LicenseChecker = m_gameObject.AddComponent<RRLicenseChecker>();
 			MarketUserReview = m_gameObject.AddComponent<RRMarketUserReview>();
 			MediaPlaylist = m_gameObject.AddComponent<RRMediaPlaylist>();
