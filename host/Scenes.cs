@@ -32,7 +32,7 @@ public static class Scenes
 		Engine.AddScene(CONST.MAIN_MENU, () => Screen("MainMenuHandler", typeof(MainMenuHandler)));
 		Engine.AddScene(CONST.OPTION_MENU, () => Screen("OptionMenuHandler", typeof(OptionMenuHandler)));
 		Engine.AddScene(CONST.SKATE_SHOP, () => Screen("SkateShopHandler", typeof(SkateShopHandler)));
-		Engine.AddScene(CONST.CHARA_MOD, () => Screen("CharacterRoomHandler", typeof(CharacterRoomHandler)));
+		Engine.AddScene(CONST.CHARA_MOD, CharacterRoom);
 		Engine.AddScene(CONST.SKATE_MOD, () =>
 		{
 			Screen("SkateboardRoomHandler", typeof(SkateboardRoomHandler));
@@ -92,6 +92,30 @@ public static class Scenes
 		Parent("restart", "restart_1");
 		Transform environment = Parent("environment", "pickup_1", "pickup_2", "pickup_3", "pickup_4", "secret_1", "special_trick_1").transform;
 		for (int i = 0; i < 4; i++) environment.GetChild(i).gameObject.AddComponent<Renderer>();
+	}
+
+	// The character room: its 3D camera and the eight skaters of characterModel[] under the holder
+	// that follows the menu's scale. Each skater's SKATER_ROOT holds the room's clips; its renderers
+	// carry the materials the room puts the chosen outfit, shoes, board, trucks and wheels on.
+	static void CharacterRoom()
+	{
+		var room = Screen("CharacterRoomHandler", typeof(CharacterRoomHandler)).GetComponent<CharacterRoomHandler>();
+		Screen("3DCamera", typeof(Camera));
+		Transform holder = Screen("CharacterHolder", typeof(CameraToCameraTransform)).transform;
+		for (int i = 0; i < room.characterModel.Length; i++)
+		{
+			GameObject model = Parent("SKATER_" + (i + 1), "SKATER_ROOT", "outfit", "board", "wheel", "truck", "shoe");
+			model.transform.parent = holder;
+			var clips = model.transform.GetChild(0).gameObject.AddComponent<Animation>();
+			clips["ui-idle"].length = 2f;
+			clips["ui-gesture"].length = 3f;
+			for (int part = 1; part < model.transform.childCount; part++)
+			{
+				Transform mesh = model.transform.GetChild(part);
+				mesh.gameObject.AddComponent<SkinnedMeshRenderer>().material.name = mesh.name + "_mat";
+			}
+			room.characterModel[i] = model;
+		}
 	}
 
 	static GameObject Parent(string name, params string[] children)

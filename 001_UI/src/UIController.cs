@@ -303,11 +303,11 @@ public abstract class UIController : MonoBehaviour
 		PopUpController.GetInstance().ShowOfferWall(this, "OnWatchRewardVideo", "OnOpenOfferWall");
 	}
 
-	// The player would not buy EXP: offer a video that gives some.
+	// The player would not buy EXP: offer a video that gives some, when one is there to watch.
 	protected void ShowFreeExpVideoYesNoPopUp()
 	{
 		if (FenmeRen.FenmeRenController.INSTANCE != null && FenmeRen.FenmeRenController.INSTANCE.IsImplemented()
-			&& FenmeRen.FenmeRenController.INSTANCE.HasRewardSupport())
+			&& FenmeRen.FenmeRenController.INSTANCE.HasVideoAdLoaded())
 		{
 			PopUpController.GetInstance().ShowLargeYesNoPopup(EN_LANG.FREE_EXP_VIDEO, EN_LANG.HELP_TEXT, this, "OnWatchRewardVideo");
 		}
