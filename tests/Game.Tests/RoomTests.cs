@@ -226,6 +226,9 @@ public class RoomTests
 		Assert.False(Profile.IsOutfitLocked(0, 1));
 		Assert.Equal(1, Profile.GetOutFitByCharacter(0));
 		Assert.NotNull(Run.Find("OUTFIT/OWNED"));
+		Material outfit = Run.Find("SKATER_1/outfit").GetComponent<Renderer>().material;
+		Assert.Equal("OUTFIT_1B", outfit.mainTexture.name);
+		Assert.Equal("Tellatix/RR_Basic", outfit.shader.name);
 
 		Tab("SHOES_BTN");
 		Assert.Equal(EN_LANG.SHOE_TITLE[0].ToUpper(), Run.Text("SHOES/TITLE_TEXT"));
