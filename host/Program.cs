@@ -33,7 +33,7 @@ public static class Program
 			case "tap": if (!Engine.Tap(arg)) Console.WriteLine("> no active control named " + arg); Engine.Run(1); break;
 			case "key": Engine.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg)); Engine.Run(1); break;
 			case "hold": Engine.Hold((KeyCode)Enum.Parse(typeof(KeyCode), arg.Split(' ')[0]), int.Parse(arg.Split(' ')[1])); Engine.Run(1); break;
-			case "swipe": float[] p = Array.ConvertAll(arg.Split(' '), float.Parse); Engine.Swipe(p[0], p[1], p[2], p[3]); Engine.Run(3); break;
+			case "swipe": float[] p = Array.ConvertAll(arg.Split(' '), float.Parse); Engine.Swipe(p[0], p[1], p[2], p[3]); Engine.Run(4); break;
 			case "gui": Engine.Gui(arg); Engine.Run(1); break;
 			case "type": if (!Engine.Type(arg)) Console.WriteLine("> no keyboard is open"); Engine.Run(1); break;
 			case "screen": Screen.width = int.Parse(arg.Split(' ')[0]); Screen.height = int.Parse(arg.Split(' ')[1]); Engine.Run(1); break;
