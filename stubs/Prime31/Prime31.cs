@@ -29,10 +29,13 @@ namespace Prime31
 
 	public static class TwitterManager
 	{
+		public static event Action twitterInitializedEvent;
 		public static event Action<string> loginSucceededEvent;
 		public static event Action<string> loginFailedEvent;
 		public static event Action<object> requestDidFinishEvent;
 		public static event Action<string> requestDidFailEvent;
+
+		internal static void Initialized() { if (twitterInitializedEvent != null) twitterInitializedEvent(); }
 
 		internal static void Fail(string error, bool login)
 		{
@@ -45,7 +48,7 @@ namespace Prime31
 	{
 		const string Offline = "twitter is not reachable from this device";
 
-		public static void init(string consumerKey, string consumerSecret, string callbackUrlScheme) { Debug.Log("TwitterAndroid.init"); }
+		public static void init(string consumerKey, string consumerSecret, string callbackUrlScheme) { Debug.Log("TwitterAndroid.init"); TwitterManager.Initialized(); }
 		public static void showLoginDialog(bool useExternalBrowser) { TwitterManager.Fail(Offline, true); }
 		public static void logout() {}
 		public static bool isLoggedIn() { return false; }

@@ -48,7 +48,7 @@ public class PluginTests
 	{
 		Open("TestManagerTwitter");
 		string log = Output(() => Press("Initialize", "Login", "Logout", "Perform Get Request", "Text Post", "Image Post"));
-		Assert.Contains("RRTwitterAndroid Module Initialized!", log);
+		Assert.Contains("Twitter successfully initialized", log);
 		Assert.Contains("Error: Twitter login failed: twitter is not reachable", log);
 		Assert.Contains("Error: On request did fail - Error: twitter is not reachable", log);
 		Assert.Contains("test_image_300.jpg", log);

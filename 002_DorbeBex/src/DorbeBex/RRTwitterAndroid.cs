@@ -12,6 +12,7 @@ namespace DorbeBex
 
 		void Start()
 		{
+			TwitterManager.twitterInitializedEvent += twitterInitialized;
 			TwitterManager.loginSucceededEvent += loginSucceeded;
 			TwitterManager.loginFailedEvent += loginFailed;
 			TwitterManager.requestDidFinishEvent += requestDidFinishEvent;
