@@ -12,6 +12,9 @@ public static class Program
 		Application.persistentDataPath = Environment.GetEnvironmentVariable("RR_DATA") ?? Path.Combine(Environment.CurrentDirectory, "data");
 		Screen.width = 800;
 		Screen.height = 480;
+		// the game's score server is not rebuilt: a stand-in on this machine answers for it,
+		// unless RR_WWW_HOST is set already (set empty, the score host stays unreachable)
+		if (Environment.GetEnvironmentVariable("RR_WWW_HOST") == null) new ScoreServer().Use();
 		Scenes.Register();
 		Engine.LoadScene(args.Length > 0 ? args[0] : Engine.Scenes[0].Key);
 		string line;
@@ -33,7 +36,7 @@ public static class Program
 			case "tap": if (!Engine.Tap(arg)) Console.WriteLine("> no active control named " + arg); Engine.Run(1); break;
 			case "key": Engine.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg)); Engine.Run(1); break;
 			case "hold": Engine.Hold((KeyCode)Enum.Parse(typeof(KeyCode), arg.Split(' ')[0]), int.Parse(arg.Split(' ')[1])); Engine.Run(1); break;
-			case "swipe": float[] p = Array.ConvertAll(arg.Split(' '), float.Parse); Engine.Swipe(p[0], p[1], p[2], p[3]); Engine.Run(2); break;
+			case "swipe": float[] p = Array.ConvertAll(arg.Split(' '), float.Parse); Engine.Swipe(p[0], p[1], p[2], p[3]); Engine.Run(3); break;
 			case "gui": Engine.Gui(arg); Engine.Run(1); break;
 			case "type": if (!Engine.Type(arg)) Console.WriteLine("> no keyboard is open"); Engine.Run(1); break;
 			case "show": Console.Write(Engine.Show()); break;

@@ -228,7 +228,18 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
-			m_task = Fetch(url, form);
+			m_task = Fetch(Redirect(url), form);
+		}
+
+		// the setting RR_WWW_HOST="name=address" sends a request for host name to address instead
+		// (a stand-in server on this machine)
+		static string Redirect(string address)
+		{
+			string setting = Environment.GetEnvironmentVariable("RR_WWW_HOST");
+			int eq = string.IsNullOrEmpty(setting) ? -1 : setting.IndexOf('=');
+			Uri uri;
+			if (eq < 0 || !Uri.TryCreate(address, UriKind.Absolute, out uri) || uri.Host != setting.Substring(0, eq)) return address;
+			return setting.Substring(eq + 1).TrimEnd('/') + uri.PathAndQuery;
 		}
 
 		async Task<string> Fetch(string address, WWWForm form)

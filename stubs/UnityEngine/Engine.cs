@@ -569,12 +569,14 @@ namespace UnityEngine
 		/// <summary>Holds a key down for that many frames.</summary>
 		public static void Hold(KeyCode key, int frames) { Input.Hold(key, frames); }
 
-		/// <summary>A finger put down at (x0, y0) and lifted at (x1, y1) a frame later: a swipe, or a touch where both are the same.</summary>
+		/// <summary>A finger put down at (x0, y0), moved to (x1, y1) and lifted there, a frame each: a swipe; a touch where both are the same (down, then lifted).</summary>
 		public static void Swipe(float x0, float y0, float x1, float y1)
 		{
-			Input.QueueTouches(
-				new[] { new Touch { position = new Vector2(x0, y0), phase = TouchPhase.Began } },
-				new[] { new Touch { position = new Vector2(x1, y1), deltaPosition = new Vector2(x1 - x0, y1 - y0), phase = TouchPhase.Ended } });
+			var delta = new Vector2(x1 - x0, y1 - y0);
+			var down = new[] { new Touch { position = new Vector2(x0, y0), phase = TouchPhase.Began } };
+			var lifted = new[] { new Touch { position = new Vector2(x1, y1), deltaPosition = delta, phase = TouchPhase.Ended } };
+			if (delta == Vector2.zero) Input.QueueTouches(down, lifted);
+			else Input.QueueTouches(down, new[] { new Touch { position = new Vector2(x1, y1), deltaPosition = delta, phase = TouchPhase.Moved } }, lifted);
 		}
 
 		public static void Gui(string label) { GUI.s_pending = label; }
