@@ -178,4 +178,183 @@ public class TrackTests
 		Run.Tap("BTN_BACK");
 		Run.UntilScene(CONST.SKATE_MOD);
 	}
+
+	// what a run on that level saves at its end (SkatingEngine.exit_game), in a freshly started app
+	static void SaveRun(int level, int score, int combo)
+	{
+		SkatingScore.ResetRecord();
+		SkatingScore.LEVEL_INDEX = level;
+		SkatingScore.TOTAL_SCORE = SkatingScore.CAREER_TOTAL = score;
+		SkatingScore.BEST_COMBO = combo;
+		SkatingScore.SaveLocalScore(Profile.Name, level, score);
+		SkatingScore.SaveLocalCombo(Profile.Name, combo);
+		SkatingScore.SaveLocalCareerScore(Profile.Name, Profile.CareerPTS + score);
+	}
+
+	// the results after a run, reached from the congrats screen
+	static void ToResults()
+	{
+		Engine.LoadScene(CONST.CONGRATS);
+		Engine.Run(5);
+		Run.Tap("BTN_CONTINUE");
+		Run.UntilScene(CONST.SESSION_RESULT);
+		Engine.Run(5);
+	}
+
+	// the rows on screen: "place name score date"
+	static List<string> Rows()
+	{
+		var rows = new List<string>();
+		for (int i = 1; i <= 15; i++)
+		{
+			string[] texts = new[] { "1_PLACE", "2_NAME", "3_HIGH_SCORE", "4_DATE" }
+				.Select(c => Run.Find("TOP_LIST/" + i + "/" + c).GetComponent<SpriteText>())
+				.Where(t => !t.IsHidden()).Select(t => t.Text).ToArray();
+			if (texts.Length > 0) rows.Add(string.Join(" ", texts));
+		}
+		return rows;
+	}
+
+	static string Today { get { return DateTime.Now.ToShortDateString(); } }
+
+	[Fact]
+	public void LocalTabListsTheTopScoresOfEachStage()
+	{
+		Run.ToMainMenu();
+		PlayerPrefs.SetInt(CONST.KEY_LB_DEFAULT, (int)ToggleValue.OFF);
+		for (int i = 1; i <= 16; i++) SkatingScore.SaveLocalScore("P" + i, 0, (i * 7 % 16 + 1) * 100);
+		SaveRun(4, 800, 150);
+		SaveRun(4, 2500, 90);
+		ToResults();
+		Assert.Equal("COMMUNITY CENTER", Run.Text("TEXT_LEVEL_TITLE"));
+		Assert.Equal("LOCAL", Run.Find("TOGGLE_TITLE").GetComponent<UIStateToggleBtn>().StateName);
+		List<string> rows = Rows();
+		Assert.Equal(15, rows.Count);
+		Assert.Equal("1 P9 1600 PTS " + Today, rows[0]);
+		Assert.Equal("15 P7 200 PTS " + Today, rows[14]);
+
+		Run.Tap("BTN_RIGHT_ARROW");	// the Lite build has no stages 2-4
+		Assert.Equal(EN_LANG.LEVEL_TITLE[4].ToUpper(), Run.Text("TEXT_LEVEL_TITLE"));
+		Assert.Equal(new[] { "1 BOB 2500 PTS " + Today, "2 BOB 800 PTS " + Today }, Rows());
+		Engine.Swipe(500, 240, 300, 240);
+		Engine.Run(3);
+		Assert.Equal("OCEANSIDE VERT", Run.Text("TEXT_LEVEL_TITLE"));
+		Assert.Empty(Rows());
+		Run.Tap("BTN_RIGHT_ARROW");
+		Assert.Equal(EN_LANG.BEST_COMBO_TEXT, Run.Text("TEXT_LEVEL_TITLE"));
+		Assert.Equal(new[] { "1 BOB 150 PTS " + Today, "2 BOB 90 PTS " + Today }, Rows());
+		Run.Tap("BTN_RIGHT_ARROW");
+		Assert.Equal(EN_LANG.TOTAL_CAREER_TEXT, Run.Text("TEXT_LEVEL_TITLE"));
+		Assert.Equal(new[] { "1 BOB 2500 PTS " + Today, "2 BOB 800 PTS " + Today }, Rows());
+		Run.Tap("BTN_LEFT_ARROW");
+		Assert.Equal(EN_LANG.BEST_COMBO_TEXT, Run.Text("TEXT_LEVEL_TITLE"));
+		Run.NoErrors();
+	}
+
+	// another player's run, posted from another device
+	static void PostFromElsewhere(ScoreServer server, string name, int score)
+	{
+		var form = new Dictionary<string, string> { { "uuid", name + "-device0" }, { "name", name }, { "track", "1" },
+			{ "score", score.ToString() }, { "request_type", "score" }, { "sending_date", "1/2/2026" } };
+		using (var client = new HttpClient())
+			client.PostAsync(server.Address, new FormUrlEncodedContent(form)).Result.Dispose();
+	}
+
+	// frames until the score server's answer is on screen
+	static void UntilAnswered()
+	{
+		var board = UnityEngine.Object.FindObjectOfType<LeaderBoardHandler>();
+		for (int i = 0; i < 300 && board.IsInvoking("CancelRequest"); i++)
+		{
+			Engine.Frame();
+			System.Threading.Thread.Sleep(10);
+		}
+		Engine.Run(2);
+	}
+
+	[Fact]
+	public void OnlineTabAsksFirstThenPostsTheRunOnceAndListsTheRankedRows()
+	{
+		using (var server = new ScoreServer())
+		{
+			server.Use();
+			try
+			{
+				PostFromElsewhere(server, "ANN", 900);
+				PostFromElsewhere(server, "CID", 100);
+				Run.ToMainMenu();
+				SaveRun(0, 500, 120);
+				ToResults();
+				Assert.Equal(EN_LANG.INTERNET_PERMISSION.ToUpper(), Run.Text("POPUP_LARGE/BODY_TEXT").Trim());
+				Run.Tap("BTN_YES");
+				UntilAnswered();
+				var ranked = new[] { "1 ANN 900 PTS 1/2/2026", "2 BOB 500 PTS " + Today, "3 CID 100 PTS 1/2/2026" };
+				Assert.Equal(ranked, Rows());
+				Assert.Equal("2", Run.Text("TEXT_RANK"));
+				Assert.Equal("ONLINE", Run.Find("TOGGLE_TITLE").GetComponent<UIStateToggleBtn>().StateName);
+
+				// asked again: the run's score is not posted a second time
+				Run.Tap("TOGGLE_LOCAL");
+				Assert.Equal(new[] { "1 BOB 500 PTS " + Today }, Rows());
+				Run.Tap("TOGGLE_ONLINE");
+				UntilAnswered();
+				Assert.Equal(ranked, Rows());
+
+				// the combo and career boards hold each player's own figure
+				Run.Tap("BTN_LEFT_ARROW");
+				UntilAnswered();
+				Assert.Equal(EN_LANG.TOTAL_CAREER_TEXT, Run.Text("TEXT_LEVEL_TITLE"));
+				Assert.Empty(Rows());
+				Run.Tap("BTN_LEFT_ARROW");
+				UntilAnswered();
+				Assert.Equal(new[] { "1 BOB 120 PTS " + Today }, Rows());
+				Assert.Equal("1", Run.Text("TEXT_RANK"));
+				Run.NoErrors();
+			}
+			finally { Environment.SetEnvironmentVariable("RR_WWW_HOST", null); }
+		}
+	}
+
+	[Fact]
+	public void OnlineTabWithoutTheScoreServerReportsTheConnectionError()
+	{
+		Run.ToMainMenu();
+		SaveRun(0, 500, 120);
+		ToResults();
+		Run.Tap("BTN_NO");
+		UntilAnswered();
+		Assert.Equal(EN_LANG.CONNECTION_ERROR.ToUpper(), Run.Text("POPUP_SMALL/BODY_TEXT").Trim());
+		Assert.Empty(Rows());
+		Assert.Equal("0", Run.Text("TEXT_RANK"));
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void CongratsLeadsToTheResultsWhoseContinueEndsTheRun()
+	{
+		Run.ToMainMenu();
+		PlayerPrefs.SetInt(CONST.KEY_LB_DEFAULT, (int)ToggleValue.OFF);
+		SaveRun(0, 500, 120);
+		ToResults();
+		Run.Tap("BTN_CONTINUE");
+		Assert.Equal(0, SkatingScore.TOTAL_SCORE);
+		Assert.Equal(-1, SkatingScore.LEVEL_INDEX);
+		Run.UntilScene(CONST.LEVEL_SELECTION);
+		Engine.Run(30);
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void ResultsStraightAfterARunOnlyGoBackToTheTrackSelection()
+	{
+		ToTrackSelection(p => PlayerPrefs.SetInt(CONST.KEY_LB_DEFAULT, (int)ToggleValue.OFF));
+		Run.Tap("BTN_CONTINUE");
+		Run.UntilScene(CONST.LEVEL_1);
+		SaveRun(0, 500, 120);
+		Engine.LoadScene(CONST.SESSION_RESULT);	// as the end of a run in the Paid build once the congrats were shown
+		Engine.Run(5);
+		Assert.True(Run.Find("BTN_CONTINUE").GetComponent<UIButton>().IsHidden());
+		Run.Tap("BTN_BACK");
+		Run.UntilScene(CONST.LEVEL_SELECTION);
+	}
 }
