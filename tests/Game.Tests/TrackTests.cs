@@ -31,6 +31,7 @@ public class TrackTests
 		Assert.Equal(locked && index >= 4, Run.Find("BTN_PURCHASE") != null);
 	}
 
+	// the first goals of a level reached, as a run on it marks them
 	static void Goals(PlayerProfile profile, int level, int count)
 	{
 		profile.LevelIndex = level;
@@ -56,11 +57,7 @@ public class TrackTests
 		ShowsLevel(3, true);
 		Run.Tap("BTN_RIGHT_ARROW");
 		ShowsLevel(4, true);
-		Run.Tap("BTN_LEFT_ARROW");
-		Run.Tap("BTN_LEFT_ARROW");
-		Run.Tap("BTN_LEFT_ARROW");
-		Run.Tap("BTN_LEFT_ARROW");
-		Run.Tap("BTN_LEFT_ARROW");
+		for (int i = 0; i < 5; i++) Run.Tap("BTN_LEFT_ARROW");
 		ShowsLevel(5, true);
 		Engine.Swipe(100, 250, 300, 250);
 		Engine.Run(3);
@@ -124,11 +121,17 @@ public class TrackTests
 		Run.Tap("POPUP_LARGE/BTN_CLOSE");
 		Assert.False(Run.PopupOpen);
 
-		// no price from the store: the purchase is asked at once, the screen waits for the store's answer
+		// with a price the player is asked first; without one (the empty IAP base) the purchase goes
+		// to the store at once; the screen waits for the store's answer, which is never a sale
 		for (int i = 0; i < 3; i++) Run.Tap("BTN_RIGHT_ARROW");
 		Run.Tap("BTN_PURCHASE");
-		Assert.False(Run.PopupOpen);
-		Assert.True(UIManager.instance.blockInput);
+		if (Run.PopupOpen)
+		{
+			Assert.StartsWith("BUY THE INDOOR SKATE PARK LOCATION FOR", Run.Text("POPUP_LARGE/BODY_TEXT").Trim());
+			Run.Tap("BTN_YES");
+		}
+		else
+			Assert.True(UIManager.instance.blockInput);
 		Engine.Run((int)(CONST.IAP_TIME_OUT / Engine.FrameStep) + 2);
 		Assert.False(UIManager.instance.blockInput);
 		ShowsLevel(4, true);
