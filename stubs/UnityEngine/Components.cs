@@ -228,7 +228,7 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
-			m_task = Fetch(Redirect(url), form);
+			m_task = Task.Run(() => Fetch(Redirect(url), form));
 		}
 
 		// the setting RR_WWW_HOST="name=address" sends a request for host name to address instead
@@ -260,7 +260,9 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return m_task.IsCompleted; } }
+		// frames here are not paced to real time: asked whether it is done, the request waits for
+		// its answer, so the answer is there by the frame after the request
+		public bool isDone { get { m_task.Wait(); return true; } }
 		public string text { get { return isDone ? m_task.Result : ""; } }
 		public string error { get { return isDone ? m_error : null; } }
 		public void Dispose() {}

@@ -263,18 +263,6 @@ public class TrackTests
 			client.PostAsync(server.Address, new FormUrlEncodedContent(form)).Result.Dispose();
 	}
 
-	// frames until the score server's answer is on screen
-	static void UntilAnswered()
-	{
-		var board = UnityEngine.Object.FindObjectOfType<LeaderBoardHandler>();
-		for (int i = 0; i < 300 && board.IsInvoking("CancelRequest"); i++)
-		{
-			Engine.Frame();
-			System.Threading.Thread.Sleep(10);
-		}
-		Engine.Run(2);
-	}
-
 	[Fact]
 	public void OnlineTabAsksFirstThenPostsTheRunOnceAndListsTheRankedRows()
 	{
@@ -290,7 +278,7 @@ public class TrackTests
 				ToResults();
 				Assert.Equal(EN_LANG.INTERNET_PERMISSION.ToUpper(), Run.Text("POPUP_LARGE/BODY_TEXT").Trim());
 				Run.Tap("BTN_YES");
-				UntilAnswered();
+				Engine.Run(3);
 				var ranked = new[] { "1 ANN 900 PTS 1/2/2026", "2 BOB 500 PTS " + Today, "3 CID 100 PTS 1/2/2026" };
 				Assert.Equal(ranked, Rows());
 				Assert.Equal("2", Run.Text("TEXT_RANK"));
@@ -300,16 +288,16 @@ public class TrackTests
 				Run.Tap("TOGGLE_LOCAL");
 				Assert.Equal(new[] { "1 BOB 500 PTS " + Today }, Rows());
 				Run.Tap("TOGGLE_ONLINE");
-				UntilAnswered();
+				Engine.Run(3);
 				Assert.Equal(ranked, Rows());
 
 				// the combo and career boards hold each player's own figure
 				Run.Tap("BTN_LEFT_ARROW");
-				UntilAnswered();
+				Engine.Run(3);
 				Assert.Equal(EN_LANG.TOTAL_CAREER_TEXT, Run.Text("TEXT_LEVEL_TITLE"));
 				Assert.Empty(Rows());
 				Run.Tap("BTN_LEFT_ARROW");
-				UntilAnswered();
+				Engine.Run(3);
 				Assert.Equal(new[] { "1 BOB 120 PTS " + Today }, Rows());
 				Assert.Equal("1", Run.Text("TEXT_RANK"));
 				Run.NoErrors();
@@ -325,7 +313,7 @@ public class TrackTests
 		SaveRun(0, 500, 120);
 		ToResults();
 		Run.Tap("BTN_NO");
-		UntilAnswered();
+		Engine.Run(3);
 		Assert.Equal(EN_LANG.CONNECTION_ERROR.ToUpper(), Run.Text("POPUP_SMALL/BODY_TEXT").Trim());
 		Assert.Empty(Rows());
 		Assert.Equal("0", Run.Text("TEXT_RANK"));
