@@ -72,7 +72,6 @@ public class TrackTests
 		ToTrackSelection(p => { Goals(p, 0, 3); Goals(p, 1, 4); Goals(p, 4, 5); });
 		Run.Tap("BTN_RIGHT_ARROW");
 		ShowsLevel(1, true);
-		Profile.LevelIndex = 0;
 		Goals(Profile, 0, 4);
 		Run.Tap("BTN_LEFT_ARROW");
 		Run.Tap("BTN_RIGHT_ARROW");
@@ -100,7 +99,7 @@ public class TrackTests
 			Assert.Equal(PLAYER_CONST.GetLevelTodo(0)[i], Run.Text("LIST/" + (i + 1) + "/TEXT"));
 			Assert.Equal(i < 2 ? "ON" : "OFF", Run.Find("LIST/" + (i + 1) + "/MARK").GetComponent<UIStateToggleBtn>().StateName);
 		}
-		Run.Tap("BTN_CLOSE");
+		Run.Tap("ACHIEVEMENT_INFO/BTN_CLOSE");
 		Assert.Null(Run.Find("ACHIEVEMENT_INFO"));
 		Run.Tap("BTN_RIGHT_ARROW");
 		Run.Tap("BTN_VIEW_LIST");
