@@ -1,6 +1,7 @@
 // The start: plays Unity's part. It loads the first scene (or the one named on the command
 // line), runs frames and reads the player's input from standard input, one command a line:
-// frames N, tap NAME, key NAME, hold KEY N, swipe X0 Y0 X1 Y1, gui LABEL, type TEXT, screen W H, show, quit.
+// frames N, tap NAME, key NAME, hold KEY N, swipe X0 Y0 X1 Y1, gui LABEL, type TEXT, screen W H, load SCENE,
+// show, quit.
 using System;
 using System.IO;
 using UnityEngine;
@@ -12,6 +13,9 @@ public static class Program
 		Application.persistentDataPath = Environment.GetEnvironmentVariable("RR_DATA") ?? Path.Combine(Environment.CurrentDirectory, "data");
 		Screen.width = 800;
 		Screen.height = 480;
+		// the game's score server is not rebuilt: a stand-in on this machine answers for it,
+		// unless RR_WWW_HOST is set already (set empty, the score host stays unreachable)
+		if (Environment.GetEnvironmentVariable("RR_WWW_HOST") == null) new ScoreServer().Use();
 		Scenes.Register();
 		Engine.LoadScene(args.Length > 0 ? args[0] : Engine.Scenes[0].Key);
 		string line;
@@ -37,6 +41,7 @@ public static class Program
 			case "gui": Engine.Gui(arg); Engine.Run(1); break;
 			case "type": if (!Engine.Type(arg)) Console.WriteLine("> no keyboard is open"); Engine.Run(1); break;
 			case "screen": Screen.width = int.Parse(arg.Split(' ')[0]); Screen.height = int.Parse(arg.Split(' ')[1]); Engine.Run(1); break;
+			case "load": Engine.LoadScene(arg); Engine.Run(1); break;
 			case "show": Console.Write(Engine.Show()); break;
 			case "quit": Engine.Quit(); break;
 			default: Console.WriteLine("> unknown command: " + command); break;

@@ -228,7 +228,18 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
-			m_task = Fetch(url, form);
+			m_task = Task.Run(() => Fetch(Redirect(url), form));
+		}
+
+		// the setting RR_WWW_HOST="name=address" sends a request for host name to address instead
+		// (a stand-in server on this machine)
+		static string Redirect(string address)
+		{
+			string setting = Environment.GetEnvironmentVariable("RR_WWW_HOST");
+			int eq = string.IsNullOrEmpty(setting) ? -1 : setting.IndexOf('=');
+			Uri uri;
+			if (eq < 0 || !Uri.TryCreate(address, UriKind.Absolute, out uri) || uri.Host != setting.Substring(0, eq)) return address;
+			return setting.Substring(eq + 1).TrimEnd('/') + uri.PathAndQuery;
 		}
 
 		async Task<string> Fetch(string address, WWWForm form)
@@ -249,7 +260,9 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return m_task.IsCompleted; } }
+		// frames here are not paced to real time: asked whether it is done, the request waits for
+		// its answer, so the answer is there by the frame after the request
+		public bool isDone { get { m_task.Wait(); return true; } }
 		public string text { get { return isDone ? m_task.Result : ""; } }
 		public string error { get { return isDone ? m_error : null; } }
 		public void Dispose() {}
