@@ -1,6 +1,6 @@
 // The start: plays Unity's part. It loads the first scene (or the one named on the command
 // line), runs frames and reads the player's input from standard input, one command a line:
-// frames N, tap NAME, key NAME, hold KEY N, swipe X0 Y0 X1 Y1, gui LABEL, type TEXT, show, quit.
+// frames N, tap NAME, key NAME, hold KEY N, swipe X0 Y0 X1 Y1, gui LABEL, type TEXT, load SCENE, show, quit.
 using System;
 using System.IO;
 using UnityEngine;
@@ -36,6 +36,7 @@ public static class Program
 			case "swipe": float[] p = Array.ConvertAll(arg.Split(' '), float.Parse); Engine.Swipe(p[0], p[1], p[2], p[3]); Engine.Run(2); break;
 			case "gui": Engine.Gui(arg); Engine.Run(1); break;
 			case "type": if (!Engine.Type(arg)) Console.WriteLine("> no keyboard is open"); Engine.Run(1); break;
+			case "load": Engine.LoadScene(arg); Engine.Run(1); break;
 			case "show": Console.Write(Engine.Show()); break;
 			case "quit": Engine.Quit(); break;
 			default: Console.WriteLine("> unknown command: " + command); break;

@@ -83,15 +83,29 @@ public static class Scenes
 			Screen(proxy);
 		Place(Screen("startPosition01").transform, 0f, 5f, 0f);
 
-		// the ground the skater rolls on, and a rail along it
-		Transform ground = Parent("collision", "ground_mesh").transform.GetChild(0);
-		Place(ground, 0f, -0.5f, 0f);
-		ground.localScale = new Vector3(200f, 1f, 200f);
-		Transform rail = Parent("raildata", "node_1", "node_2", "node_3").transform;
-		for (int i = 0; i < rail.childCount; i++) Place(rail.GetChild(i), 5f, 0.5f, 10f + i * 5f);
-		Parent("restart", "restart_1");
+		// the skater starts at the origin facing +z: the ground, a ramp ahead, a rail beside the way,
+		// two restart points, the pickups on the way, a secret area aside, a special-trick area past the rail
+		Transform collision = Parent("collision", "ground_mesh", "ramps_1").transform;
+		Box(collision.GetChild(0), 0f, -0.5f, 0f, 200f, 1f, 200f);
+		Box(collision.GetChild(1), 0f, 0f, 60f, 10f, 1f, 12f).eulerAngles = new Vector3(-15f, 0f, 0f);
+		Transform rail = Parent("raildata", "node_1", "node_2", "node_3", "node_4").transform;
+		for (int i = 0; i < rail.childCount; i++) Place(rail.GetChild(i), 2f, 0.5f, 20f + i * 5f);
+		Transform restart = Parent("restart", "restart_1", "restart_2").transform;
+		Place(restart.GetChild(1), 0f, 0f, 90f);
 		Transform environment = Parent("environment", "pickup_1", "pickup_2", "pickup_3", "pickup_4", "secret_1", "special_trick_1").transform;
-		for (int i = 0; i < 4; i++) environment.GetChild(i).gameObject.AddComponent<Renderer>();
+		float[,] areas = { { 0f, 80f, 2f }, { 0f, 100f, 2f }, { -20f, 40f, 2f }, { 20f, 40f, 2f }, { -40f, 0f, 6f }, { 0f, 45f, 10f } };
+		for (int i = 0; i < environment.childCount; i++)
+		{
+			environment.GetChild(i).gameObject.AddComponent<Renderer>();
+			Box(environment.GetChild(i), areas[i, 0], 1f, areas[i, 1], areas[i, 2], 4f, areas[i, 2]);
+		}
+	}
+
+	static Transform Box(Transform t, float x, float y, float z, float width, float height, float length)
+	{
+		Place(t, x, y, z);
+		t.localScale = new Vector3(width, height, length);
+		return t;
 	}
 
 	static GameObject Parent(string name, params string[] children)

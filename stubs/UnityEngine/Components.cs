@@ -70,16 +70,23 @@ namespace UnityEngine
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 	}
 
+	// The clips come from the view as "name:seconds" or "name:seconds:Loop"; the playing clip
+	// advances with the scaled time each frame and stops at its end unless it loops.
 	public class Animation : Behaviour
 	{
 		readonly Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
 		string m_playing;
 		public WrapMode wrapMode;
+		public string[] clips = new string[0];
 
 		public AnimationState this[string name]
 		{
 			get
 			{
+				if (m_states.Count == 0)
+					foreach (string[] c in clips.Select(c => c.Split(':')))
+						m_states[c[0]] = new AnimationState { name = c[0], length = float.Parse(c[1], System.Globalization.CultureInfo.InvariantCulture),
+							wrapMode = c.Length > 2 ? (WrapMode)Enum.Parse(typeof(WrapMode), c[2]) : wrapMode };
 				AnimationState s;
 				if (!m_states.TryGetValue(name, out s)) m_states[name] = s = new AnimationState { name = name, wrapMode = wrapMode };
 				return s;
@@ -95,6 +102,17 @@ namespace UnityEngine
 		public void CrossFade(string name, float fadeLength) { Play(name); }
 		public void Stop() { m_playing = null; }
 		public void Stop(string name) { if (m_playing == name) m_playing = null; }
+
+		internal void Advance(float deltaTime)
+		{
+			if (m_playing == null || !enabled) return;
+			AnimationState s = this[m_playing];
+			s.time += deltaTime * s.speed;
+			if (s.time < s.length || s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.ClampForever) return;
+			s.time = 0f;
+			s.enabled = false;
+			m_playing = null;
+		}
 	}
 
 	public class AudioSource : Behaviour
@@ -130,6 +148,31 @@ namespace UnityEngine
 	{
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
+
+		internal bool Overlaps(BoxCollider other)
+		{
+			Bounds a = WorldBounds(), b = other.WorldBounds();
+			for (int i = 0; i < 3; i++)
+				if (a.min[i] > b.max[i] || b.min[i] > a.max[i]) return false;
+			return true;
+		}
+
+		struct Bounds { public Vector3 min, max; }
+
+		Bounds WorldBounds()
+		{
+			var b = new Bounds { min = Vector3.one * float.MaxValue, max = Vector3.one * float.MinValue };
+			for (int corner = 0; corner < 8; corner++)
+			{
+				Vector3 p = transform.TransformPoint(center + Vector3.Scale(size, new Vector3((corner & 1) - 0.5f, (corner >> 1 & 1) - 0.5f, (corner >> 2 & 1) - 0.5f)));
+				for (int i = 0; i < 3; i++)
+				{
+					b.min[i] = Mathf.Min(b.min[i], p[i]);
+					b.max[i] = Mathf.Max(b.max[i], p[i]);
+				}
+			}
+			return b;
+		}
 
 		// slab test in the collider's local space
 		internal override bool Raycast(Vector3 origin, Vector3 dir, float max, out RaycastHit hit)
@@ -180,6 +223,27 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		static HashSet<Tuple<BoxCollider, BoxCollider>> s_touching = new HashSet<Tuple<BoxCollider, BoxCollider>>();
+
+		// a trigger and a collider whose boxes overlap get OnTriggerEnter, then OnTriggerExit when apart
+		internal static void UpdateTriggers()
+		{
+			List<BoxCollider> boxes = Engine.AllGameObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<BoxCollider>()).Where(c => c.enabled).ToList();
+			var now = new HashSet<Tuple<BoxCollider, BoxCollider>>();
+			for (int i = 0; i < boxes.Count; i++)
+				for (int j = i + 1; j < boxes.Count; j++)
+					if ((boxes[i].isTrigger || boxes[j].isTrigger) && boxes[i].Overlaps(boxes[j])) now.Add(Tuple.Create(boxes[i], boxes[j]));
+			foreach (Tuple<BoxCollider, BoxCollider> p in now.Where(p => !s_touching.Contains(p)).ToList()) Touch(p, "OnTriggerEnter");
+			foreach (Tuple<BoxCollider, BoxCollider> p in s_touching.Where(p => !now.Contains(p) && !p.Item1.m_destroyed && !p.Item2.m_destroyed).ToList()) Touch(p, "OnTriggerExit");
+			s_touching = now;
+		}
+
+		static void Touch(Tuple<BoxCollider, BoxCollider> p, string message)
+		{
+			Engine.Send(p.Item1.gameObject, message, p.Item2);
+			Engine.Send(p.Item2.gameObject, message, p.Item1);
+		}
+
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
 		{
 			RaycastHit hit;

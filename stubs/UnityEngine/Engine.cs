@@ -137,10 +137,16 @@ namespace UnityEngine
 					Call(mb, "Start", null);
 				}
 			}
-			if (Time.timeScale > 0f) Broadcast("FixedUpdate");
+			if (Time.timeScale > 0f)
+			{
+				Broadcast("FixedUpdate");
+				Physics.UpdateTriggers();
+			}
 			Broadcast("Update");
 			RunInvokes();
 			RunCoroutines();
+			foreach (Animation a in AllGameObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Animation>()).ToList())
+				a.Advance(Time.deltaTime);
 			Broadcast("LateUpdate");
 			GUI.BeginFrame();
 			Broadcast("OnGUI");

@@ -31,6 +31,8 @@ namespace UnityEngine
 			string text = Path.Combine(RootPath, path + ".txt");
 			if (File.Exists(prefab) && type.IsAssignableFrom(typeof(GameObject))) found = Prefab.Read(prefab);
 			else if (File.Exists(text) && type.IsAssignableFrom(typeof(TextAsset))) found = new TextAsset(File.ReadAllText(text));
+			// untyped, a missing sound file is still a sound
+			else if (type == typeof(Object) && path.StartsWith("Audio/")) found = new AudioClip();
 			else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) found = ScriptableObject.CreateInstance(type);
 			else if (type != typeof(Object) && typeof(Object).IsAssignableFrom(type) && !type.IsAbstract
 				&& !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
@@ -127,6 +129,7 @@ namespace UnityEngine
 			static object Parse(string value, Type type)
 			{
 				if (type == typeof(string)) return value;
+				if (type == typeof(Material)) return new Material { name = value };
 				if (type.IsEnum) return Enum.Parse(type, value);
 				if (type.IsArray)
 				{
