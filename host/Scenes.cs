@@ -77,8 +77,13 @@ public static class Scenes
 
 		Place(Parent("Char_Lmap_controller", "Loc_LMw_Start", "Loc_LMw_End").transform.GetChild(1), 100f, 0f, 100f);
 		Place(Screen("stopfallbox_box").transform, 0f, -20f, 0f);
-		Parent("proxy_main", "proxy_terrainmapper", "proxy_campos_end", "proxy_colbox_f", "proxy_colbox_b", "proxy_colbox_l", "proxy_colbox_r");
-		Parent("proxy_cambox_root", "proxy_cambox_tail", "proxy_campos_1", "proxy_campos_2", "proxy_campos_3");
+		// the skater's rig: the terrain mapper looks down from above, the collision boxes around the board
+		Transform rig = Parent("proxy_main", "proxy_terrainmapper", "proxy_campos_end", "proxy_colbox_f", "proxy_colbox_b", "proxy_colbox_l", "proxy_colbox_r").transform;
+		rig.GetChild(0).localPosition = new Vector3(0f, 2f, 0f);
+		rig.GetChild(0).localEulerAngles = new Vector3(90f, 0f, 0f);
+		float[,] rigAt = { { 0f, 3f, -6f }, { 0f, 0.5f, 1f }, { 0f, 0.5f, -1f }, { -0.5f, 0.5f, 0f }, { 0.5f, 0.5f, 0f } };
+		for (int i = 1; i < rig.childCount; i++) rig.GetChild(i).localPosition = new Vector3(rigAt[i - 1, 0], rigAt[i - 1, 1], rigAt[i - 1, 2]);
+		Parent("proxy_cambox_root", "proxy_cambox_tail", "proxy_campos_1", "proxy_campos_2", "proxy_campos_3").transform.GetChild(0).localPosition = new Vector3(0f, 3f, -6f);
 		foreach (string proxy in new[] { "proxy_surface_rot", "proxy_surface_rotation", "proxy_switch_pointer", "proxy_balance", "proxy_r360", "proxy_node_follow" })
 			Screen(proxy);
 		Place(Screen("startPosition01").transform, 0f, 5f, 0f);

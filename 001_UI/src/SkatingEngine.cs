@@ -4949,6 +4949,8 @@ public class SkatingEngine : MonoBehaviour {
 							SkatingScore.BEST_COMBO);
 		
 		SkatingScore.SaveLocalCareerScore(currentProfile.Name,currentProfile.CareerPTS + SkatingScore.CAREER_TOTAL);
+		currentProfile.CareerPTS += SkatingScore.CAREER_TOTAL;
+		currentProfile.ExpPoint += (int)currentProfile.EXPMultiplier(SkatingScore.EXP_GAIN);
 		
 		
 		if(DorbeBex.DorbeBexs.GetInstance().MediationController.IsImplemented())
