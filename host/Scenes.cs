@@ -88,17 +88,17 @@ public static class Scenes
 			Screen(proxy);
 		Place(Screen("startPosition01").transform, 0f, 5f, 0f);
 
-		// the skater starts at the origin facing +z: the ground, a ramp ahead, a rail beside the way,
+		// the skater starts at the origin facing +z: the ground, a ramp ahead on the left, a rail beside the way,
 		// two restart points, the pickups on the way, a secret area aside, a special-trick area past the rail
 		Transform collision = Parent("collision", "ground_mesh", "ramps_1").transform;
-		Box(collision.GetChild(0), 0f, -0.5f, 0f, 200f, 1f, 200f);
-		Box(collision.GetChild(1), 0f, 0f, 60f, 10f, 1f, 12f).eulerAngles = new Vector3(-15f, 0f, 0f);
-		Transform rail = Parent("raildata", "node_1", "node_2", "node_3", "node_4").transform;
-		for (int i = 0; i < rail.childCount; i++) Place(rail.GetChild(i), 2f, 0.5f, 20f + i * 5f);
+		Box(collision.GetChild(0), 0f, -0.5f, 0f, 400f, 1f, 400f);
+		Box(collision.GetChild(1), -15f, 0f, 60f, 10f, 1f, 12f).eulerAngles = new Vector3(-15f, 0f, 0f);
+		Transform rail = Parent("raildata", "node_1", "node_2", "node_3", "node_4", "node_5", "node_6", "node_7", "node_8").transform;
+		for (int i = 0; i < rail.childCount; i++) Place(rail.GetChild(i), 3f, 0.5f, 10f + i * 12f);
 		Transform restart = Parent("restart", "restart_1", "restart_2").transform;
 		Place(restart.GetChild(1), 0f, 0f, 90f);
 		Transform environment = Parent("environment", "pickup_1", "pickup_2", "pickup_3", "pickup_4", "secret_1", "special_trick_1").transform;
-		float[,] areas = { { 0f, 80f, 2f }, { 0f, 100f, 2f }, { -20f, 40f, 2f }, { 20f, 40f, 2f }, { -40f, 0f, 6f }, { 0f, 45f, 10f } };
+		float[,] areas = { { 0f, 80f, 8f }, { 0f, 100f, 8f }, { -20f, 40f, 2f }, { 20f, 40f, 2f }, { -40f, 0f, 6f }, { 0f, 45f, 10f } };
 		for (int i = 0; i < environment.childCount; i++)
 		{
 			environment.GetChild(i).gameObject.AddComponent<Renderer>();
