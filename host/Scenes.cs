@@ -98,7 +98,7 @@ public static class Scenes
 		Transform restart = Parent("restart", "restart_1", "restart_2").transform;
 		Place(restart.GetChild(1), 0f, 0f, 90f);
 		Transform environment = Parent("environment", "pickup_1", "pickup_2", "pickup_3", "pickup_4", "secret_1", "special_trick_1").transform;
-		float[,] areas = { { 0f, 80f, 8f }, { 0f, 100f, 8f }, { -20f, 40f, 2f }, { 20f, 40f, 2f }, { -40f, 0f, 6f }, { 0f, 45f, 10f } };
+		float[,] areas = { { 0f, 80f, 8f }, { 0f, 100f, 8f }, { -20f, 40f, 2f }, { 20f, 40f, 2f }, { -40f, 0f, 20f }, { 0f, 45f, 10f } };
 		for (int i = 0; i < environment.childCount; i++)
 		{
 			environment.GetChild(i).gameObject.AddComponent<Renderer>();

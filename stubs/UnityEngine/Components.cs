@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's built-in components. Rendering, audio and animation are plain:
-// they keep the values the scripts set. Physics answers rays against box colliders.
+// Stand-in for the Unity engine's built-in components. Rendering and audio are plain: they keep
+// the values the scripts set; an animation plays a clip for its length. Physics answers rays
+// against box colliders and sends trigger messages where boxes overlap.
 using System;
 using System.Collections.Generic;
 using System.Linq;
