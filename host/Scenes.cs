@@ -89,7 +89,8 @@ public static class Scenes
 		Place(Screen("startPosition01").transform, 0f, 5f, 0f);
 
 		// the skater starts at the origin facing +z: the ground, a ramp ahead on the left, a rail beside the way,
-		// two restart points, the pickups on the way, a secret area aside, a special-trick area past the rail
+		// two restart points, the pickups on the way, a secret area aside, two special-trick areas on the way
+		// (LEVEL_1 asks for a trick in both)
 		Transform collision = Parent("collision", "ground_mesh", "ramps_1").transform;
 		Box(collision.GetChild(0), 0f, -0.5f, 0f, 400f, 1f, 400f);
 		Box(collision.GetChild(1), -15f, 0f, 60f, 10f, 1f, 12f).eulerAngles = new Vector3(-15f, 0f, 0f);
@@ -97,8 +98,8 @@ public static class Scenes
 		for (int i = 0; i < rail.childCount; i++) Place(rail.GetChild(i), 3f, 0.5f, 10f + i * 12f);
 		Transform restart = Parent("restart", "restart_1", "restart_2").transform;
 		Place(restart.GetChild(1), 0f, 0f, 90f);
-		Transform environment = Parent("environment", "pickup_1", "pickup_2", "pickup_3", "pickup_4", "secret_1", "special_trick_1").transform;
-		float[,] areas = { { 0f, 80f, 8f }, { 0f, 100f, 8f }, { -20f, 40f, 2f }, { 20f, 40f, 2f }, { -40f, 0f, 20f }, { 0f, 45f, 10f } };
+		Transform environment = Parent("environment", "pickup_1", "pickup_2", "pickup_3", "pickup_4", "secret_1", "special_trick_1", "special_trick_2").transform;
+		float[,] areas = { { 0f, 80f, 8f }, { 0f, 100f, 8f }, { -20f, 40f, 2f }, { 20f, 40f, 2f }, { -40f, 0f, 20f }, { 0f, 45f, 10f }, { 0f, 120f, 10f } };
 		for (int i = 0; i < environment.childCount; i++)
 		{
 			environment.GetChild(i).gameObject.AddComponent<Renderer>();
