@@ -13,14 +13,21 @@ public class RunTests
 	static PlayerProfile Profile { get { return PlayerProfileManager.GetCurrentProfile(); } }
 	static string Message { get { return Run.Find("UI_message_system").GetComponent<UIStateToggleBtn>().StateName; } }
 
-	// a Career run (as the main menu's CAREER sets it) unless atMenu chooses otherwise: the level loaded
-	// from the main menu, as track selection's CONTINUE does, and its intro skipped with a touch
+	// the level loaded through the loading scene, as track selection's CONTINUE does
+	static void LoadLevel()
+	{
+		PlayerPrefs.SetString(CONST.KEY_CURRENT_SCENE, CONST.LEVEL_1);
+		Engine.LoadScene(CONST.INTRO_LOADING);
+		Run.UntilScene(CONST.LEVEL_1);
+	}
+
+	// a Career run (as the main menu's CAREER sets it) unless atMenu chooses otherwise, its intro skipped with a touch
 	static SkatingEngine StartRun(Action atMenu = null)
 	{
 		Run.ToMainMenu();
 		CONST.GAME_MODE = GameMode.Career;
 		if (atMenu != null) atMenu();
-		Engine.LoadScene(CONST.LEVEL_1);
+		LoadLevel();
 		Engine.Run(5);
 		Engine.Swipe(400f, 240f, 400f, 240f);
 		Engine.Run(5);
@@ -56,9 +63,10 @@ public class RunTests
 	{
 		Run.ToMainMenu();
 		CONST.GAME_MODE = GameMode.Career;
-		Engine.LoadScene(CONST.LEVEL_1);
+		LoadLevel();
 		Engine.Run(5);
 		Assert.Equal(GameState.STARTING, CONST.GAME_STATE);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<LoadingScreenHandler>());
 		Assert.True(Run.Find("IntroCamera1").GetComponent<Camera>().enabled);
 		Engine.Run((int)(CONST.INTRO_CAM_TIME * 30));
 		Assert.False(Run.Find("IntroCamera1").GetComponent<Camera>().enabled);
