@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using DorbeBex;
 using UnityEngine;
 using Xunit;
@@ -8,7 +7,7 @@ using Xunit;
 // skater, tricks and score, goals, the end of the run and what it credits to the profile.
 public class RunTests
 {
-	static SkatingEngine Engine_ { get { return UnityEngine.Object.FindObjectOfType<SkatingEngine>(); } }
+	static SkatingEngine Skater { get { return UnityEngine.Object.FindObjectOfType<SkatingEngine>(); } }
 	static SkatingScoreHandler Score { get { return SkatingScoreHandler.INSTANCE; } }
 	static PlayerProfile Profile { get { return PlayerProfileManager.GetCurrentProfile(); } }
 	static string Message { get { return Run.Find("UI_message_system").GetComponent<UIStateToggleBtn>().StateName; } }
@@ -31,7 +30,7 @@ public class RunTests
 		Engine.Run(5);
 		Engine.Swipe(400f, 240f, 400f, 240f);
 		Engine.Run(5);
-		return Engine_;
+		return Skater;
 	}
 
 	// the test's own purchase, reported as the store reports one
