@@ -77,21 +77,41 @@ public static class Scenes
 
 		Place(Parent("Char_Lmap_controller", "Loc_LMw_Start", "Loc_LMw_End").transform.GetChild(1), 100f, 0f, 100f);
 		Place(Screen("stopfallbox_box").transform, 0f, -20f, 0f);
-		Parent("proxy_main", "proxy_terrainmapper", "proxy_campos_end", "proxy_colbox_f", "proxy_colbox_b", "proxy_colbox_l", "proxy_colbox_r");
-		Parent("proxy_cambox_root", "proxy_cambox_tail", "proxy_campos_1", "proxy_campos_2", "proxy_campos_3");
+		// the skater's rig: the terrain mapper looks down from above, the collision boxes around the board
+		Transform rig = Parent("proxy_main", "proxy_terrainmapper", "proxy_campos_end", "proxy_colbox_f", "proxy_colbox_b", "proxy_colbox_l", "proxy_colbox_r").transform;
+		rig.GetChild(0).localPosition = new Vector3(0f, 2f, 0f);
+		rig.GetChild(0).localEulerAngles = new Vector3(90f, 0f, 0f);
+		float[,] rigAt = { { 0f, 3f, -6f }, { 0f, 0.5f, 1f }, { 0f, 0.5f, -1f }, { -0.5f, 0.5f, 0f }, { 0.5f, 0.5f, 0f } };
+		for (int i = 1; i < rig.childCount; i++) rig.GetChild(i).localPosition = new Vector3(rigAt[i - 1, 0], rigAt[i - 1, 1], rigAt[i - 1, 2]);
+		Parent("proxy_cambox_root", "proxy_cambox_tail", "proxy_campos_1", "proxy_campos_2", "proxy_campos_3").transform.GetChild(0).localPosition = new Vector3(0f, 3f, -6f);
 		foreach (string proxy in new[] { "proxy_surface_rot", "proxy_surface_rotation", "proxy_switch_pointer", "proxy_balance", "proxy_r360", "proxy_node_follow" })
 			Screen(proxy);
 		Place(Screen("startPosition01").transform, 0f, 5f, 0f);
 
-		// the ground the skater rolls on, and a rail along it
-		Transform ground = Parent("collision", "ground_mesh").transform.GetChild(0);
-		Place(ground, 0f, -0.5f, 0f);
-		ground.localScale = new Vector3(200f, 1f, 200f);
-		Transform rail = Parent("raildata", "node_1", "node_2", "node_3").transform;
-		for (int i = 0; i < rail.childCount; i++) Place(rail.GetChild(i), 5f, 0.5f, 10f + i * 5f);
-		Parent("restart", "restart_1");
-		Transform environment = Parent("environment", "pickup_1", "pickup_2", "pickup_3", "pickup_4", "secret_1", "special_trick_1").transform;
-		for (int i = 0; i < 4; i++) environment.GetChild(i).gameObject.AddComponent<Renderer>();
+		// the skater starts at the origin facing +z: the ground, a ramp ahead on the left, a rail beside the way,
+		// two restart points, the pickups on the way, a secret area aside, two special-trick areas on the way
+		// (LEVEL_1 asks for a trick in both)
+		Transform collision = Parent("collision", "ground_mesh", "ramps_1").transform;
+		Box(collision.GetChild(0), 0f, -0.5f, 0f, 400f, 1f, 400f);
+		Box(collision.GetChild(1), -15f, 0f, 60f, 10f, 1f, 12f).eulerAngles = new Vector3(-15f, 0f, 0f);
+		Transform rail = Parent("raildata", "node_1", "node_2", "node_3", "node_4", "node_5", "node_6", "node_7", "node_8").transform;
+		for (int i = 0; i < rail.childCount; i++) Place(rail.GetChild(i), 3f, 0.5f, 10f + i * 12f);
+		Transform restart = Parent("restart", "restart_1", "restart_2").transform;
+		Place(restart.GetChild(1), 0f, 0f, 90f);
+		Transform environment = Parent("environment", "pickup_1", "pickup_2", "pickup_3", "pickup_4", "secret_1", "special_trick_1", "special_trick_2").transform;
+		float[,] areas = { { 0f, 80f, 8f }, { 0f, 100f, 8f }, { -20f, 40f, 2f }, { 20f, 40f, 2f }, { -40f, 0f, 20f }, { 0f, 45f, 10f }, { 0f, 120f, 10f } };
+		for (int i = 0; i < environment.childCount; i++)
+		{
+			environment.GetChild(i).gameObject.AddComponent<Renderer>();
+			Box(environment.GetChild(i), areas[i, 0], 1f, areas[i, 1], areas[i, 2], 4f, areas[i, 2]);
+		}
+	}
+
+	static Transform Box(Transform t, float x, float y, float z, float width, float height, float length)
+	{
+		Place(t, x, y, z);
+		t.localScale = new Vector3(width, height, length);
+		return t;
 	}
 
 	// The character room: its 3D camera and the eight skaters of characterModel[] under the holder
