@@ -153,6 +153,7 @@ public class PauseTests
 		Run.Tap("HNADED/RIGHT_BTN");
 		Assert.Equal((int)PlayingHand.Left, PlayerPrefs.GetInt(CONST.KEY_UI_PLAYING_HAND));
 		Assert.True(Run.Find("HNADED/RIGHT_BTN").GetComponent<UIButton>().IsHidden());
+		Assert.Equal(CONST.LEFT_HAND_POSITION_OFFSET, PlayerPrefsX.GetVector3(CONST.KEY_STICK_BASE_OFFSET));
 
 		Run.Tap("BTN_NAVIGATION");
 		Run.Tap("STEERING/TOUCH_PAD");
@@ -172,6 +173,7 @@ public class PauseTests
 		Assert.False(Paused);
 		Assert.Equal(0.75f, Hud("UI_hud_grab").color.a);
 		Assert.Equal(-1f, Hud("UI_hud_ollie").transform.localScale.x);
+		Assert.Equal(CONST.LEFT_HAND_POSITION_OFFSET, Hud("UI_analog_stick_base").offset);
 		Assert.Equal(SteeringSystem.TILT, CONST.STERRING_TYPE);
 		Assert.Equal(5f / 4f * CONST.STEERING_FACTOR, CONST.STEERING_VALUE);
 		Run.NoErrors();
