@@ -1,6 +1,6 @@
 // The start: plays Unity's part. It loads the first scene (or the one named on the command
 // line), runs frames and reads the player's input from standard input, one command a line:
-// frames N, tap NAME, key NAME, hold KEY N, swipe X0 Y0 X1 Y1, gui LABEL, type TEXT, load SCENE, show, quit.
+// frames N, tap NAME, key NAME, hold KEY N, swipe X0 Y0 X1 Y1, drag NAME X Y, gui LABEL, type TEXT, load SCENE, show, quit.
 using System;
 using System.IO;
 using UnityEngine;
@@ -34,6 +34,7 @@ public static class Program
 			case "key": Engine.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg)); Engine.Run(1); break;
 			case "hold": Engine.Hold((KeyCode)Enum.Parse(typeof(KeyCode), arg.Split(' ')[0]), int.Parse(arg.Split(' ')[1])); Engine.Run(1); break;
 			case "swipe": float[] p = Array.ConvertAll(arg.Split(' '), float.Parse); Engine.Swipe(p[0], p[1], p[2], p[3]); Engine.Run(2); break;
+			case "drag": string[] d = arg.Split(' '); if (!Engine.Drag(d[0], float.Parse(d[1]), float.Parse(d[2]))) Console.WriteLine("> no active control named " + d[0]); Engine.Run(1); break;
 			case "gui": Engine.Gui(arg); Engine.Run(1); break;
 			case "type": if (!Engine.Type(arg)) Console.WriteLine("> no keyboard is open"); Engine.Run(1); break;
 			case "load": Engine.LoadScene(arg); Engine.Run(1); break;

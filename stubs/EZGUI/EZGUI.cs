@@ -83,7 +83,8 @@ public class UIButton : MonoBehaviour
 	public Color color = Color.white;
 	public float width = 64f;
 	public float height = 64f;
-	public Camera renderCamera;
+	// the camera that draws the control: the UI camera
+	public Camera renderCamera { get { return UIManager.instance.uiCamera; } }
 	public Vector3 touchScaleFactor = Vector3.one;
 	public Rect overridenRect;
 	public bool overrideCollider;
@@ -239,6 +240,17 @@ public class UIManager : MonoBehaviour
 
 	public bool blockInput { get { return m_locks > 0; } }
 
+	// the camera that draws the controls, an orthographic view of the screen
+	public Camera uiCamera
+	{
+		get
+		{
+			Camera c = GetComponent<Camera>();
+			if (c == null) { c = gameObject.AddComponent<Camera>(); c.orthographic = true; }
+			return c;
+		}
+	}
+
 	public void LockInput() { m_locks++; }
 	public void UnlockInput() { UnlockInput(false); }
 	public void UnlockInput(bool unused) { if (m_locks > 0) m_locks--; }
@@ -263,6 +275,16 @@ internal static class EZGUIInput
 			var ptr = new POINTER_INFO { evt = e, targetObj = control, devicePos = control.transform.position };
 			control.OnInput(ref ptr);
 		}
+		return true;
+	}
+
+	// one pointer event to the control on that object, as a finger on it gives; false if none takes it
+	public static bool Pointer(GameObject go, POINTER_INFO.INPUT_EVENT e)
+	{
+		UIButton control = go.GetComponents<UIButton>().FirstOrDefault(b => b.Tappable);
+		if (control == null || UIManager.instance.blockInput) return false;
+		var ptr = new POINTER_INFO { evt = e, targetObj = control, devicePos = control.transform.position };
+		control.OnInput(ref ptr);
 		return true;
 	}
 

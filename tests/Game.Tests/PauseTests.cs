@@ -43,6 +43,14 @@ public class PauseTests
 		}
 	}
 
+	static void Drag(string name, float x, float y)
+	{
+		Assert.True(Engine.Drag(name, x, y));
+		Engine.Run(1);
+	}
+
+	static void Near(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 0.01f, expected + " != " + actual); }
+
 	static UIButton Hud(string name) { return Run.Find("RR_UI_ELEMENTS/" + name).GetComponent<UIButton>(); }
 
 	[Fact]
@@ -207,6 +215,31 @@ public class PauseTests
 		Assert.Equal(CONST.NORMAL_MODE, SkatingGUIHandler.INSTANCE.MODE);
 		Engine.Run(2);
 		Assert.Equal(new Vector3(-0.5f, 0f, 0f), Hud("UI_hud_grab").offset);
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void EditModeMovesAButtonWithinItsSideOfTheScreenAndTheRunKeepsIt()
+	{
+		StartRun();
+		Run.Tap("UI_timer_hud");
+		Run.Tap("BTN_ADJUST_CONTROL");
+		Run.Tap("BTN_POSITION");
+		// the UI camera shows the screen's pixels around its centre (400, 240)
+		Drag("UI_hud_grab", 600, 200);
+		Assert.Equal(new Vector3(200f, -40f, 0f), PlayerPrefsX.GetVector3(CONST.KEY_GRAB_BUTTON));
+		// the buttons keep to the right 200 of 480 parts and below 80 % of the height; the stick to the left
+		Drag("UI_hud_kick", 100, 450);
+		Near(new Vector3(800f * 280f / 480f - 400f, 0.8f * 480f - 240f, 0f), PlayerPrefsX.GetVector3(CONST.KEY_KICK_BUTTON));
+		Drag("UI_analog_stick_base", 700, 200);
+		Near(new Vector3(800f * 200f / 480f - 400f, -40f, 0f), PlayerPrefsX.GetVector3(CONST.KEY_STICK_OFFSET));
+
+		Run.Tap("POSITION/BTN_CONFIRM");
+		Run.Tap("ADJUST_CONTROL/BTN_RESUME");
+		Run.Tap("GAME_OPTION/BTN_RESUME");
+		Engine.Run(2);
+		Assert.Equal(new Vector3(200f, -40f, 0f), Hud("UI_hud_grab").offset);
+		Assert.Equal(PlayerPrefsX.GetVector3(CONST.KEY_STICK_BASE_OFFSET), Hud("UI_analog_stick_base").offset);
 		Run.NoErrors();
 	}
 
