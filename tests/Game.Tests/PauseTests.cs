@@ -1,3 +1,4 @@
+using System.Linq;
 using DorbeBex;
 using UnityEngine;
 using Xunit;
@@ -39,6 +40,7 @@ public class PauseTests
 			Assert.Equal(menu, CONST.GAME_STATE == GameState.PAUSE_MENU);
 			Assert.Equal(menu ? 0f : 1f, Time.timeScale);
 			Assert.Equal(menu, Run.Find("AudioComponent/Sk_SFX").GetComponent<AudioSource>().mute);
+			Assert.Equal(!menu, UISoundController.GetInstance().GetComponents<AudioSource>().Any(music => music.isPlaying));
 			return menu;
 		}
 	}
