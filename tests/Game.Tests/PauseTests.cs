@@ -252,12 +252,14 @@ public class PauseTests
 		Run.Key(KeyCode.Menu);
 		Run.Tap("BTN_ADJUST_CONTROL");
 		Assert.Null(Run.Find("ADJUST_CONTROL"));
+		Assert.NotNull(Run.Find("GAME_OPTION/BTN_RESUME"));
 		// Ok on the highlighted item: the pad moves through the menu
 		Run.Key(KeyCode.DownArrow);
 		Run.Key(KeyCode.DownArrow);
 		Run.Key(KeyCode.DownArrow);
 		Run.Key(KeyCode.DownArrow);
 		Run.Key(KeyCode.Return);
+		Assert.Equal(CONST.LEVEL_1, Engine.CurrentScene);
 		Assert.False(Paused);
 		Run.NoErrors();
 	}
