@@ -240,16 +240,8 @@ public class UIManager : MonoBehaviour
 
 	public bool blockInput { get { return m_locks > 0; } }
 
-	// the camera that draws the controls, an orthographic view of the screen
-	public Camera uiCamera
-	{
-		get
-		{
-			Camera c = GetComponent<Camera>();
-			if (c == null) { c = gameObject.AddComponent<Camera>(); c.orthographic = true; }
-			return c;
-		}
-	}
+	// the camera that draws the controls
+	public Camera uiCamera { get { return GetComponent<Camera>() ?? gameObject.AddComponent<Camera>(); } }
 
 	public void LockInput() { m_locks++; }
 	public void UnlockInput() { UnlockInput(false); }

@@ -583,7 +583,7 @@ namespace UnityEngine
 				new[] { new Touch { position = new Vector2(x1, y1), deltaPosition = new Vector2(x1 - x0, y1 - y0), phase = TouchPhase.Ended } });
 		}
 
-		/// <summary>A finger put on the active control of that name, at (x, y) on the screen for a frame, then lifted.</summary>
+		/// <summary>A finger put on the active control of that name and held at (x, y) on the screen, then lifted.</summary>
 		public static bool Drag(string name, float x, float y)
 		{
 			GameObject go = FindActive(name).FirstOrDefault(g => EZGUIInput.Pointer(g, POINTER_INFO.INPUT_EVENT.PRESS));
