@@ -590,6 +590,17 @@ namespace UnityEngine
 				new[] { new Touch { position = to, deltaPosition = delta, phase = TouchPhase.Ended } });
 		}
 
+		/// <summary>A finger put on the active control of that name and held at (x, y) on the screen, then lifted.</summary>
+		public static bool Drag(string name, float x, float y)
+		{
+			GameObject go = FindActive(name).FirstOrDefault(g => EZGUIInput.Pointer(g, POINTER_INFO.INPUT_EVENT.PRESS));
+			if (go == null) return false;
+			Swipe(x, y, x, y);
+			Run(3);
+			EZGUIInput.Pointer(go, POINTER_INFO.INPUT_EVENT.RELEASE);
+			return true;
+		}
+
 		public static void Gui(string label) { GUI.s_pending = label; }
 
 		/// <summary>Types text into the open on-screen keyboard and closes it.</summary>
