@@ -13,7 +13,8 @@ public enum GameMode
 public enum AppType
 {
 	Paid = 0,
-	Lite
+	Lite,
+	CARWASH
 }
 
 public enum GameState

@@ -342,7 +342,7 @@ public class LeaderBoardHandler : UIController {
 		
 		currentIndex = (currentIndex-1+ MAX_STAGE) % MAX_STAGE;
 		
-		if (CONST.APP_TYPE == AppType.Lite) {
+		if (CONST.APP_TYPE == AppType.CARWASH) {
 			if (currentIndex > 0 && currentIndex <4) currentIndex = 1;
 		}
 		
@@ -358,7 +358,7 @@ public class LeaderBoardHandler : UIController {
 		PlaySoundById(UISound.CLICK_SOUND);
 		currentIndex = (currentIndex+1)%MAX_STAGE;
 		
-		if (CONST.APP_TYPE == AppType.Lite) {
+		if (CONST.APP_TYPE == AppType.CARWASH) {
 			if (currentIndex > 0 && currentIndex <4) currentIndex = 4;
 		}
 		

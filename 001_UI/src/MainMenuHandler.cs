@@ -360,7 +360,7 @@ public class MainMenuHandler : UIController
     {
         if (CONST.CROSS_PROMO && CONST.APP_RUN_COUNT % 2 == 0 && CONST.APP_RUN_COUNT > 0)
         {
-            PopUpController.GetInstance().ShowPromoPopup(Language.Get("cross_promo_text"), Language.Get("cross_promo_title"), this, "OnOpenPromo");
+            PopUpController.GetInstance().ShowPromoPopup(Language.Get("cross_promo_text"), Language.Get("cross_promo_title"), this, "onOpenPromo");
             Debug.Log("Cross promo popup");
             CONST.CROSS_PROMO = false;
         }

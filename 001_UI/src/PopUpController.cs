@@ -1250,6 +1250,7 @@ public class PopUpController : UIController {
 		
 		private void OnPromo()
 		{
+			isActive = false;
 			Debug.Log("On Promo");
 			PlaySoundById(UISound.CLICK_SOUND);
 			

@@ -83,7 +83,13 @@ namespace UnityEngine
 		public static string deviceModel { get { return "Stand-in Android device"; } }
 		public static string deviceUniqueIdentifier
 		{
-			get { return Environment.MachineName.GetHashCode().ToString("x8") + "-stand-in"; }
+			get
+			{
+				// a fixed hash of the machine's name, the same on every start (string.GetHashCode is not)
+				uint hash = 2166136261;
+				foreach (char c in Environment.MachineName) hash = (hash ^ c) * 16777619;
+				return hash.ToString("x8") + "-stand-in";
+			}
 		}
 	}
 

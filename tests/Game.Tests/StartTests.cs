@@ -145,6 +145,19 @@ public class StartTests
 	}
 
 	[Fact]
+	public void CrossPromoOnTheSecondRunOpensItsPageOnceAndCloses()
+	{
+		Run.ToMainMenu();
+		CONST.CROSS_PROMO = true;	// a new process: the flag is shown once a run
+		Run.Restart();
+		Run.Tap("BTN_PLAY");
+		Assert.Single(Engine.OpenedURLs);
+		Assert.False(PopUpController.GetInstance().IsPopupActive());
+		Run.Tap("EXIT_GAME");
+		Assert.Equal(EN_LANG.QUIT_APP.ToUpper(), Run.Text("POPUP_LARGE/BODY_TEXT").Trim());
+	}
+
+	[Fact]
 	public void MoreGamesLinksAskThenOpenTheirPage()
 	{
 		Run.ToMainMenu();

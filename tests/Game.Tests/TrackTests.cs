@@ -235,7 +235,11 @@ public class TrackTests
 		Assert.Equal("1 P9 1600 PTS " + Today, rows[0]);
 		Assert.Equal("15 P7 200 PTS " + Today, rows[14]);
 
-		Run.Tap("BTN_RIGHT_ARROW");	// the Lite build has no stages 2-4
+		Run.Tap("BTN_RIGHT_ARROW");
+		Assert.Equal("SUNSET ROAD MOTEL", Run.Text("TEXT_LEVEL_TITLE"));
+		Run.Tap("BTN_LEFT_ARROW");
+		Assert.Equal("COMMUNITY CENTER", Run.Text("TEXT_LEVEL_TITLE"));
+		for (int i = 0; i < 4; i++) Run.Tap("BTN_RIGHT_ARROW");
 		Assert.Equal(EN_LANG.LEVEL_TITLE[4].ToUpper(), Run.Text("TEXT_LEVEL_TITLE"));
 		Assert.Equal(new[] { "1 BOB 2500 PTS " + Today, "2 BOB 800 PTS " + Today }, Rows());
 		Engine.Swipe(500, 240, 300, 240);
