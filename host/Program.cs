@@ -3,6 +3,7 @@
 // frames N, tap NAME, key NAME, hold KEY N, swipe X0 Y0 X1 Y1, drag NAME X Y, gui LABEL, type TEXT, screen W H,
 // load SCENE, show, quit.
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -37,8 +38,8 @@ public static class Program
 			case "tap": if (!Engine.Tap(arg)) Console.WriteLine("> no active control named " + arg); Engine.Run(1); break;
 			case "key": Engine.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg)); Engine.Run(1); break;
 			case "hold": Engine.Hold((KeyCode)Enum.Parse(typeof(KeyCode), arg.Split(' ')[0]), int.Parse(arg.Split(' ')[1])); Engine.Run(1); break;
-			case "swipe": float[] p = Array.ConvertAll(arg.Split(' '), float.Parse); Engine.Swipe(p[0], p[1], p[2], p[3]); Engine.Run(4); break;
-			case "drag": string[] d = arg.Split(' '); if (!Engine.Drag(d[0], float.Parse(d[1]), float.Parse(d[2]))) Console.WriteLine("> no active control named " + d[0]); Engine.Run(1); break;
+			case "swipe": float[] p = Array.ConvertAll(arg.Split(' '), s => float.Parse(s, CultureInfo.InvariantCulture)); Engine.Swipe(p[0], p[1], p[2], p[3]); Engine.Run(5); break;
+			case "drag": string[] d = arg.Split(' '); if (!Engine.Drag(d[0], float.Parse(d[1], CultureInfo.InvariantCulture), float.Parse(d[2], CultureInfo.InvariantCulture))) Console.WriteLine("> no active control named " + d[0]); Engine.Run(1); break;
 			case "gui": Engine.Gui(arg); Engine.Run(1); break;
 			case "type": if (!Engine.Type(arg)) Console.WriteLine("> no keyboard is open"); Engine.Run(1); break;
 			case "screen": Screen.width = int.Parse(arg.Split(' ')[0]); Screen.height = int.Parse(arg.Split(' ')[1]); Engine.Run(1); break;

@@ -16,6 +16,6 @@ public class AutoSpin : MonoBehaviour {
 	void Update () 
     {
 		m_deltaTime += Time.deltaTime;
-		transform.localEulerAngles = m_originalRotation + m_deltaTime * m_spinAxis;
+		transform.localEulerAngles = m_originalRotation + m_deltaTime * m_spinSpeed * m_spinAxis;
 	}
 }

@@ -691,8 +691,6 @@ public class CharacterRoomHandler : UIController
 
     void OnLeftArrow()
     {
-        PlaySoundById(UISound.CHANGE_SELECTION_SOUND);
-        
         if(lockerState == LockerRoomState.PlayerSelection)       
             PrevCharacter();
         else if(lockerState == LockerRoomState.OutfitSelection)  PrevOutFit();
@@ -701,8 +699,6 @@ public class CharacterRoomHandler : UIController
 
     void OnRightArrow()
     {   
-        PlaySoundById(UISound.CHANGE_SELECTION_SOUND);
-        
         if(lockerState == LockerRoomState.PlayerSelection)             NextCharacter();
         else if(lockerState == LockerRoomState.OutfitSelection)  NextOutFit();
         else if(lockerState == LockerRoomState.ShoesSelection)   NextShoes();

@@ -343,7 +343,7 @@ public class LeaderBoardHandler : UIController {
 		currentIndex = (currentIndex-1+ MAX_STAGE) % MAX_STAGE;
 		
 		if (CONST.APP_TYPE == AppType.CARWASH) {
-			if (currentIndex > 0 && currentIndex <4) currentIndex = 1;
+			if (currentIndex > 0 && currentIndex <4) currentIndex = 0;
 		}
 		
 		
@@ -387,12 +387,13 @@ public class LeaderBoardHandler : UIController {
 				startedTouch  = false;
 			}
 			
-			if (touch.phase == TouchPhase.Moved) {
+			if (touch.phase == TouchPhase.Moved && startedTouch) {
 				
 				if (swipeArea.Contains(touch.position)){
 					
 					
 					if (Mathf.Abs(touch.deltaPosition.x) > CONST.LONG_SWIPE_DX && !PopUpController.GetInstance().IsPopupActive()) {
+						startedTouch = false;
 						
 						if (touch.deltaPosition.x > 0) { 
 							SendMessage("OnPrevStage");
@@ -487,7 +488,7 @@ public class LeaderBoardHandler : UIController {
 		
 		int permission = PlayerPrefs.GetInt(CONST.KEY_INTERNET_PERMISSION, 0);
 		ToggleValue autoSubmit =  (ToggleValue) PlayerPrefs.GetInt(CONST.KEY_AUTO_SUBMIT, 1);
-		if (permission == 1 && autoSubmit == ToggleValue.ON) {
+		if (permission == 1) {
 			//---1 Pull DB without update score
 			PullServerData();
 		} else if (permission == 0) {
@@ -665,7 +666,7 @@ public class LeaderBoardHandler : UIController {
 			
 			
 		}	else {
-			Debug.Log(www.error);
+			if (www != null) Debug.Log(www.error);
 			
 			
 			PopUpController.GetInstance().ShowSmallInfoPopup(EN_LANG.CONNECTION_ERROR, EN_LANG.WARNING_TEXT, this, null, false); 

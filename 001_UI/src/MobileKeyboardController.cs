@@ -18,10 +18,10 @@ public class MobileKeyboardController : MonoBehaviour
 	{
 		if (openKeyBoard) {
 			openKeyBoard = false;
-			keyboard = TouchScreenKeyboard.Open (textInput, TouchScreenKeyboardType.ASCIICapable, false, false, false, false, textInput);
+			keyboard = TouchScreenKeyboard.Open (textInput, TouchScreenKeyboardType.ASCIICapable, false, false, false, false, textTitle);
 		}
 		
-		if (keyboard != null && keyboard.done)
+		if (keyboard != null && keyboard.done && !keyboard.wasCanceled)
 		{
 			textInput = keyboard.text;
 			print ("Keyboard Text: " + textInput);

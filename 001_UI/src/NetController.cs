@@ -25,14 +25,19 @@ public class NetController : MonoBehaviour
 	public IEnumerator Call(WWW www, Callback callBackFunc)
 	{
 		currentRequest = www;
+		hasCanceled = false;
 		yield return www;
-		callBackFunc(www);
-		currentRequest = null;
+		if (!hasCanceled)
+			callBackFunc(www);
+		if (currentRequest == www)
+			currentRequest = null;
 	}
 
 	public void CancelRequest() {
-		if(currentRequest != null) 
+		if(currentRequest != null) {
 			currentRequest.Dispose();
+			hasCanceled = true;
+		}
 		currentRequest = null;
 	}
 }

@@ -3,6 +3,7 @@ using UnityEngine;
 using System.IO;
 using System;
 using System.Security.Cryptography;
+using System.Globalization;
 
 public static class PlayerPrefsExt
 {
@@ -73,7 +74,7 @@ public static class PlayerPrefsExt
             long result = defaultValue;
             if (data.ContainsKey(key))
             {
-                long.TryParse(data[key] as string, out result);
+                if (!long.TryParse(data[key] as string, out result)) result = defaultValue;
             }
 
             return result;
@@ -115,7 +116,7 @@ public static class PlayerPrefsExt
             int result = defaultValue;
             if (data.ContainsKey(key))
             {
-                int.TryParse(data[key] as string, out result);
+                if (!int.TryParse(data[key] as string, out result)) result = defaultValue;
             }
 
             return result;
@@ -180,11 +181,11 @@ public static class PlayerPrefsExt
         {
             if (data.ContainsKey(key))
             {
-                data[key] = value.ToString();
+                data[key] = value.ToString(CultureInfo.InvariantCulture);
             }
             else
             {
-                data.Add(key, value.ToString());
+                data.Add(key, value.ToString(CultureInfo.InvariantCulture));
             }
         }
         catch (Exception ex)
@@ -200,7 +201,7 @@ public static class PlayerPrefsExt
             float result = defaultvalue;
             if (data.ContainsKey(key))
             {
-                float.TryParse(data[key] as string, out result);
+                if (!float.TryParse(data[key] as string, NumberStyles.Float, CultureInfo.InvariantCulture, out result)) result = defaultvalue;
             }
 
             return result;
@@ -245,6 +246,8 @@ public static class PlayerPrefsExt
         catch (Exception ex)
         {
             Debug.Log(ex.Message);
+            // keep the unreadable file: the next Save writes over it
+            if (File.Exists(filepath)) File.Copy(filepath, filepath + ".bak", true);
         }
     }
 

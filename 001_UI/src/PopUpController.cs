@@ -97,6 +97,7 @@ public class PopUpController : UIController {
 	private MonoBehaviour twCallBackMono = null;
 	private string twConfirmCallBack;
 	private string twCancelCallBack;
+	private string twPassword = null;
 		
 	private MobileKeyboardController m_tempKeyboard;
 	private int maxTextLength = 12;
@@ -302,6 +303,7 @@ public class PopUpController : UIController {
 		popupInputGO = Utils.FindChildByName(prefabGO, "POPUP_SINGLE_INPUT");
 		popupOfferWallGO = Utils.FindChildByName(prefabGO, "POPUP_OFFER_WALL");
 		popupPromoGO = Utils.FindChildByName(prefabGO, "POPUP_PROMO");
+		popupTwitterGO = Utils.FindChildByName(prefabGO, "POPUP_TWITTER");
 
 		popupSmallENGO = Utils.FindChildByName(prefabGO, "POPUP_SMALL_EN");
 		popupLargeENGO = Utils.FindChildByName(prefabGO, "POPUP_LARGE_EN");
@@ -314,6 +316,8 @@ public class PopUpController : UIController {
 		ConfigSmallOne();
 		ConfigPromoOne();
 		ConfigOfferWall();
+		ConfigTwitter();
+		popupTwitterGO.SetActive(false);
 		
 		prefabGO.SetActive(false);
 	}
@@ -608,6 +612,8 @@ public class PopUpController : UIController {
 			sBGLayer.scriptWithMethodToInvoke = this;
 			sBGLayer.methodToInvoke = "OnDone";
 		}
+		else
+			sBGLayer.methodToInvoke = string.Empty;
 		
 		currentPopUp = PopupType.InfoPopup;
 		
@@ -654,6 +660,8 @@ public class PopUpController : UIController {
 			sBGLayerEN.scriptWithMethodToInvoke = this;
 			sBGLayerEN.methodToInvoke = "OnDone";
 		}
+		else
+			sBGLayerEN.methodToInvoke = string.Empty;
 		
 		currentPopUp = PopupType.InfoPopup;
 		sCloseBtnEN.gameObject.SetActive(true);
@@ -700,6 +708,7 @@ public class PopUpController : UIController {
 		popupSmallENGO.SetActive(false);
 		sCloseBtn.gameObject.SetActive(false);
 		sCloseBtnEN.gameObject.SetActive(false);
+		sBGLayer.methodToInvoke = string.Empty;
 		
 		ActiveButton(eActiveButton.SmallConfirm);
 		
@@ -766,6 +775,7 @@ public class PopUpController : UIController {
 		largeTitleTextP.Text = title.ToUpper();
 		targetPromoFunc = onPromo;
 		targetMono = callBackMono;
+		targetDone = null;
 		
 		prefabGO.SetActive(true);
 		popupInputGO.SetActive(false);
@@ -827,6 +837,7 @@ public class PopUpController : UIController {
 		popupSmallENGO.SetActive(false);
 		lCloseBtn.gameObject.SetActive(false);
 		lCloseBtnEN.gameObject.SetActive(false);
+		lBGLayer.methodToInvoke = string.Empty;
 		
 		ActiveButton(eActiveButton.NormalConfirm);
 		
@@ -867,6 +878,7 @@ public class PopUpController : UIController {
 		popupSmallENGO.SetActive(false);
 		lCloseBtn.gameObject.SetActive(false);
 		lCloseBtnEN.gameObject.SetActive(false);
+		lBGLayer.methodToInvoke = string.Empty;
 		
 		ActiveButton(eActiveButton.YesNo);
 		
@@ -929,6 +941,7 @@ public class PopUpController : UIController {
 		targetMono = callBackMono;
 		rewardVideoCallBack = rewardVideo;
 		offerWallCallBack = offerWall;
+		targetDone = null;
 		currentPopUp = PopupType.QueryPopUp;
 		
 		prefabGO.SetActive(true);
@@ -955,11 +968,13 @@ public class PopUpController : UIController {
 	
 	public void ShowTwitterLogIn(MonoBehaviour callBackMono, string onConfirm, string onCancel)
 	{
+		isActive = true;
 		isTwitterInput = true;
 		isTakingUsername = false;
+		twPassword = null;
 		
 		string uName = PlayerPrefs.GetString(CONST.KEY_TWITTER_NAME, "NAME");
-		string uPwd = PlayerPrefs.GetString(CONST.KEY_TWITTER_PWD, "PASSWORD");
+		string uPwd = PlayerPrefsExt.GetString(CONST.KEY_TWITTER_PWD, "PASSWORD");
 		openKeyBoard = true;
 		spText = userNameText;
 		textInput = uName;
@@ -982,6 +997,7 @@ public class PopUpController : UIController {
 		popupPromoGO.SetActive(false);
 		popupLargeENGO.SetActive(false);
 		popupSmallENGO.SetActive(false);
+		popupTwitterGO.SetActive(true);
 		
 		lCloseBtn.gameObject.SetActive(false);
 		lCloseBtnEN.gameObject.SetActive(false);
@@ -1052,7 +1068,7 @@ public class PopUpController : UIController {
 	{
 		PlaySoundById(UISound.CLICK_SOUND);
 		
-		textInput = PlayerPrefs.GetString(CONST.KEY_TWITTER_PWD, "PASSWORD");
+		textInput = PlayerPrefsExt.GetString(CONST.KEY_TWITTER_PWD, "PASSWORD");
 		spText = pwdText;
 		pwdText.Text = textInput.ToUpper();
 		openKeyBoard = true;
@@ -1065,6 +1081,8 @@ public class PopUpController : UIController {
 		int isRemember = PlayerPrefs.GetInt(CONST.KEY_REMEMBER_TWITTER_INFO, 1);
 		isRemember = isRemember == 0 ? 1 : 0;
 		PlayerPrefs.SetInt(CONST.KEY_REMEMBER_TWITTER_INFO, isRemember);
+		if (isRemember == 0)
+			PlayerPrefsExt.DeleteKey(CONST.KEY_TWITTER_PWD);
 		SyncToggleMark();
 	}
 	
@@ -1085,12 +1103,12 @@ public class PopUpController : UIController {
 	{
 		PlaySoundById(UISound.CLICK_SOUND);
 		
-		prefabGO.BroadcastMessage("Hide", true, SendMessageOptions.DontRequireReceiver);
+		popupTwitterGO.SetActive(false);
 		
 		if (twCallBackMono != null && twConfirmCallBack != null)
 		{
 			string uName = PlayerPrefs.GetString(CONST.KEY_TWITTER_NAME, userNameText.Text);
-			string uPwd = PlayerPrefs.GetString(CONST.KEY_TWITTER_PWD, pwdText.Text);
+			string uPwd = twPassword ?? PlayerPrefsExt.GetString(CONST.KEY_TWITTER_PWD, pwdText.Text);
 			twCallBackMono.SendMessage(twConfirmCallBack, uName + "," + uPwd);
 		}
 	}
@@ -1099,7 +1117,7 @@ public class PopUpController : UIController {
 	{
 		PlaySoundById(UISound.CLICK_SOUND);
 		
-		prefabGO.BroadcastMessage("Hide", true, SendMessageOptions.DontRequireReceiver);
+		popupTwitterGO.SetActive(false);
 		
 		if (twCallBackMono != null && twCancelCallBack != null)
 		{
@@ -1439,7 +1457,7 @@ public class PopUpController : UIController {
 
 			if (keyboard != null)
 			{
-				if (keyboard.done == true)
+				if (keyboard.done == true && !keyboard.wasCanceled)
 				{
 					textInput = keyboard.text;
                     if (spText != pwdText)
@@ -1473,7 +1491,9 @@ public class PopUpController : UIController {
                             }
                             else
                             {
-                                PlayerPrefs.SetString (CONST.KEY_TWITTER_PWD, textInput);
+                                twPassword = textInput;
+                                if (PlayerPrefs.GetInt(CONST.KEY_REMEMBER_TWITTER_INFO, 1) == 1)
+                                    PlayerPrefsExt.SetString (CONST.KEY_TWITTER_PWD, textInput);
                             }
                         }
                     keyboard = null;

@@ -27,7 +27,7 @@ public class ShaderLightMapData : MonoBehaviour
 	    Vector3 endPos = GameObject.Find(locatorEndName).transform.position;
 		
 	    lmShaderWorldPosition = new Vector4(startPos.x, 0, startPos.z, 0);
-	    lmShaderWorldSize = new Vector4(Mathf.Abs(startPos.x) + Mathf.Abs(endPos.x), 0, Mathf.Abs(startPos.z) + Mathf.Abs(endPos.z), 0);
+	    lmShaderWorldSize = new Vector4(Mathf.Abs(endPos.x - startPos.x), 0, Mathf.Abs(endPos.z - startPos.z), 0);
 		
 	    //Sends an initial event. To make sure this event goes through it can be delayed.
 	    if(eventSendDelay > 0)

@@ -29,7 +29,7 @@ public class ShaderLightMapProjection : MonoBehaviour
 	#endregion
 
 	#region Mono Logic
-	void Awake()
+	void OnEnable()
 	{
 		ShaderLightMapData.OnLightMapShaderInitialized += OnShaderDataReceived;
 	}

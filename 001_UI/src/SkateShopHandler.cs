@@ -175,6 +175,8 @@ public class SkateShopHandler : UIController
 		RRInput.Instance.UnbindOkEvent(OnItemSelect);
 		RRInput.Instance.UnbindCancelEvent(OnControllerBack);
 		RRInput.Instance.UnbindDeviceBackEvent(OnControllerBack);
+		PopUpController.onPopupOpen -= OnPopupOpen;
+		PopUpController.onPopupDone -= OnPopupDone;
 		RRIAP.OnProductPurchasedCancelEvent -= purchaseCancelled;
         RRIAP.OnProductPurchasedFailEvent -= purchaseCancelled;
 	}

@@ -760,7 +760,7 @@ public class SkatingEngine : MonoBehaviour {
 			}
 			else if(isSwitched == true)
 			{
-				t.localPosition = new Vector3(Mathf.Max(t.localPosition.x - 0.12f * Time.deltaTime, -5.0f), t.localPosition.y, t.localPosition.z);
+				t.localPosition = new Vector3(Mathf.Max(t.localPosition.x - 12.0f * Time.deltaTime, -5.0f), t.localPosition.y, t.localPosition.z);
 			}
 		}
 		else if(isSwitchJump)
@@ -1949,6 +1949,7 @@ public class SkatingEngine : MonoBehaviour {
 							mySpeed = 0.0f;
 							isRestarting = true;
 							restart();
+							break;
 						}
 					}
 					

@@ -59,6 +59,8 @@ public class SkatingGUIHandler : MonoBehaviour
 		private float percentageY;
 		private float valueX;
 		private float valueY;
+		private float velocityX;
+		private float velocityY;
 		private SkatingInGameOption ingameOption;
 		protected float minWidthRatio = 0.01f;
 
@@ -574,14 +576,12 @@ public class SkatingGUIHandler : MonoBehaviour
 				float dy1 = Vector3.Distance (new Vector3 (stickX, stickY, 1), new Vector3 (stickOrigin.x, stickOrigin.y, 1));
 				float dy2 = Vector3.Distance (new Vector3 (limitX, limitY, 1), new Vector3 (stickOrigin.x, stickOrigin.y, 1));
 		
-				float percentageX;
         
 				if ((dx1 > 0) & (dx2 > 0))
 						percentageX = Mathf.Clamp (dx1 / dx2, 0, 1);
 				else
 						percentageX = 0;
         		
-				float percentageY;
         
 				if ((dy1 > 0) & (dy2 > 0))
 						percentageY = Mathf.Clamp (dy1 / dy2, 0, 1);
@@ -694,7 +694,6 @@ public class SkatingGUIHandler : MonoBehaviour
 				float angle = 0;
 				bool deadZone = true;
 				bool btnActive = false;
-				float velocityX = 0;
 				
 				if (RRInput.Instance.GetAxis (RRInput.eAxis.Axis1) > 0 || RRInput.Instance.GetKey (RRInput.eKey.Action1)) {
 						deadZone = false;
@@ -729,9 +728,9 @@ public class SkatingGUIHandler : MonoBehaviour
 				if (RRInput.Instance.GetAxis (RRInput.eAxis.Axis0) > 0 || RRInput.Instance.GetKey (RRInput.eKey.Action2)) {		
 						float temp = 0;
 						if (RRInput.Instance.GetAxis (RRInput.eAxis.Axis0) > 0) {
-								valueY = Mathf.SmoothDamp (valueY, RRInput.Instance.GetAxis (RRInput.eAxis.Axis0), ref velocityX, (Time.deltaTime * CONST.DEVICE_INPUT_SMOOTHING));
+								valueY = Mathf.SmoothDamp (valueY, RRInput.Instance.GetAxis (RRInput.eAxis.Axis0), ref velocityY, (Time.deltaTime * CONST.DEVICE_INPUT_SMOOTHING));
 						} else if (RRInput.Instance.GetKey (RRInput.eKey.Action2)) {
-								valueY = Mathf.SmoothDamp (valueY, -1, ref velocityX, (Time.deltaTime * CONST.DEVICE_INPUT_SMOOTHING));
+								valueY = Mathf.SmoothDamp (valueY, -1, ref velocityY, (Time.deltaTime * CONST.DEVICE_INPUT_SMOOTHING));
 						} else {
 								valueY = 0;
 						}
@@ -764,7 +763,7 @@ public class SkatingGUIHandler : MonoBehaviour
 						gScript.pressureY = Mathf.Abs (RRInput.Instance.GetAxis (RRInput.eAxis.Axis0));
 				} else if (RRInput.Instance.GetKey (RRInput.eKey.Action2) || RRInput.Instance.GetKey (RRInput.eKey.Action0)) {
 						gScript.pressureY = 1;
-				} else {
+				} else if (!gScript.button_U && !gScript.button_D) {
 						gScript.pressureY = 0;
 				}
 				if (Mathf.Abs (RRInput.Instance.GetAxis (RRInput.eAxis.Axis0)) > 0) {

@@ -175,6 +175,7 @@ public class SkatingMMPlayer : MonoBehaviour {
 			scaleX = v[19];
 			scaleY = v[20];
 			scaleZ = v[21];
+			g_trans.localScale = new Vector3(scaleX, scaleY, scaleZ);
 			
 			SkatingScoreHandler.INSTANCE.display_opponent(data_[22]);
 		}

@@ -181,12 +181,14 @@ public class SkatingRailHandler : MonoBehaviour {
         iCount = 0;
 
         Vector3 temp = gScript.bf_trans.position;
+        float shortestDist = 8.0f;
         for (int i = 0; i < railList.Count; i++) {
             Vector3 p = (Vector3) railList[i];
             float dist = Vector3.Distance(temp, p);
 
-            if (dist <= 8.0f) {
-                nearNodes.Add(i);
+            if (dist <= shortestDist) {
+                shortestDist = dist;
+                nearNodes.Insert(0, i);
             }
         }
 

@@ -506,7 +506,7 @@ public class SkatingScoreHandler : MonoBehaviour
 			if (trickPool[i] == gTrickString)
 			{
 				repeatTest = true;
-				trick_repeat++;
+				trick_repeat = Mathf.Min(trick_repeat + 1, 4);
 			} 
 		}
 		

@@ -118,7 +118,6 @@ public class SkatingVoiceOverHandler : MonoBehaviour
 		{
 			isPlaying = true;
 
-			UnityEngine.Random.seed = Time.frameCount;
 			int index = UnityEngine.Random.Range(0, BAILLING_SFX.Length);
 
 			if(lastBailIndex == index){
@@ -158,7 +157,6 @@ public class SkatingVoiceOverHandler : MonoBehaviour
 		if(!isPlaying && trickFXCount == CONST.TRICK_FX_COUNT)
 		{
 			isPlaying = true;
-			UnityEngine.Random.seed = Time.frameCount;
 			int index = UnityEngine.Random.Range(0, LANDING_SFX.Length);
 
 			if(lastTrickIndex == index){
@@ -189,7 +187,6 @@ public class SkatingVoiceOverHandler : MonoBehaviour
 		{
 			isPlaying = true;
 			
-			UnityEngine.Random.seed = Time.frameCount;
 			int index = UnityEngine.Random.Range(0, SAME_TRICK_SFX.Length);
 			
 			if(lastSameTrickIndex != index){
@@ -215,7 +212,6 @@ public class SkatingVoiceOverHandler : MonoBehaviour
 		{
 			isPlaying = true;
 			
-			UnityEngine.Random.seed = Time.frameCount;
 			int index = UnityEngine.Random.Range(0, NO_ACTIVITY_SFX.Length);
 			
 			if(lastInactiveIndex == index){

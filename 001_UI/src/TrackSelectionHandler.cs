@@ -711,12 +711,12 @@ public class TrackSelectionHandler : UIController
 			{
 				startedTouch = false;
 			}			
-			if(touch.phase == TouchPhase.Ended && swipeArea.Contains(touch.position))
+			if(touch.phase == TouchPhase.Ended && startedTouch && swipeArea.Contains(touch.position))
 			{
-				if(Mathf.Abs(touch.deltaPosition.x) > CONST.LONG_SWIPE_DX
+				if(Mathf.Abs(touch.position.x - touchStartPoint.x) > CONST.LONG_SWIPE_DX
 					&& !PopUpController.GetInstance().IsPopupActive() && !isViewingAchievement)
 				{
-					if(touch.deltaPosition.x > 0)
+					if(touch.position.x - touchStartPoint.x > 0)
 					{
 						SendMessage("PrevLevel");
 					}else

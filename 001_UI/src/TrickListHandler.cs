@@ -154,10 +154,11 @@ public class TrickListHandler : UIController
 			{
 				this.startedTouch = false;
 			}
-			if (touch.phase == TouchPhase.Moved && this.swipeArea.Contains(touch.position))
+			if (touch.phase == TouchPhase.Moved && this.startedTouch && this.swipeArea.Contains(touch.position))
 			{
 				if (Mathf.Abs(touch.deltaPosition.x) > CONST.LONG_SWIPE_DX)
 				{
+					this.startedTouch = false;
 					if (touch.deltaPosition.x > 0f)
 					{
 						base.SendMessage("OnLeft");

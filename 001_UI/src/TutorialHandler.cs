@@ -13,7 +13,7 @@ public class TutorialHandler : UIController
 
 	private GameObject pageCountGO;
 
-	private int pageCount;
+	private int pageCount;	// the pages seen, a bit each
 
 	private bool startedTouch;
 
@@ -139,7 +139,7 @@ public class TutorialHandler : UIController
 
 	private void SyncPage()
 	{
-		if (this.pageCount == this.maxPages)
+		if (this.pageCount == (1 << this.maxPages) - 1)
 		{
 			this.OnClose();
 		}
@@ -151,7 +151,7 @@ public class TutorialHandler : UIController
 		component.methodToInvoke = "OnRight";
 		SpriteText component2 = this.pageCountGO.GetComponent<SpriteText>();
 		component2.Text = (this.pageIndex + 1) + "/" + this.maxPages;
-		this.pageCount++;
+		this.pageCount |= 1 << this.pageIndex;
 	}
 
 	public override void Update()
@@ -168,10 +168,11 @@ public class TutorialHandler : UIController
 			{
 				this.startedTouch = false;
 			}
-			if (touch.phase == TouchPhase.Moved && this.swipeArea.Contains(touch.position))
+			if (touch.phase == TouchPhase.Moved && this.startedTouch && this.swipeArea.Contains(touch.position))
 			{
 				if (Mathf.Abs(touch.deltaPosition.x) > CONST.LONG_SWIPE_DX)
 				{
+					this.startedTouch = false;
 					if (touch.deltaPosition.x > 0f)
 					{
 						base.SendMessage("OnLeft");

@@ -159,7 +159,7 @@ public class UISoundController : MonoBehaviour
 	{
 		foreach (AudioSource source in new AudioSource[] { m_uiMusic, m_gameMusic })
 		{
-			if (!source.isPlaying)
+			if (!source.isPlaying || IsFadingOut(source))
 				continue;
 
 			if (fade)

@@ -51,7 +51,7 @@ public class Utils {
     }
 
     public static bool ContainsOnlyASCIICharacter(string input){
-        return !Regex.IsMatch(input, @"[^\u0000-\u0080]+");
+        return !Regex.IsMatch(input, @"[^\u0000-\u007F]+");
     }
 
     //converts frame to real time based on frame's total count and total length of animation

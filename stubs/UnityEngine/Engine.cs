@@ -580,14 +580,16 @@ namespace UnityEngine
 		/// <summary>Holds a key down for that many frames.</summary>
 		public static void Hold(KeyCode key, int frames) { Input.Hold(key, frames); }
 
-		/// <summary>A finger put down at (x0, y0), moved to (x1, y1) and lifted, a frame each: a swipe, or a touch where both are the same.</summary>
+		/// <summary>A finger put down at (x0, y0), moved to (x1, y1) over two frames and lifted there, a frame each: a swipe,
+		/// or a touch where both are the same. As on a device, deltaPosition is the move since the frame before.</summary>
 		public static void Swipe(float x0, float y0, float x1, float y1)
 		{
-			Vector2 to = new Vector2(x1, y1), delta = new Vector2(x1 - x0, y1 - y0);
+			Vector2 to = new Vector2(x1, y1), half = new Vector2(x1 - x0, y1 - y0) / 2f;
 			Input.QueueTouches(
 				new[] { new Touch { position = new Vector2(x0, y0), phase = TouchPhase.Began } },
-				new[] { new Touch { position = to, deltaPosition = delta, phase = TouchPhase.Moved } },
-				new[] { new Touch { position = to, deltaPosition = delta, phase = TouchPhase.Ended } });
+				new[] { new Touch { position = to - half, deltaPosition = half, phase = TouchPhase.Moved } },
+				new[] { new Touch { position = to, deltaPosition = half, phase = TouchPhase.Moved } },
+				new[] { new Touch { position = to, phase = TouchPhase.Ended } });
 		}
 
 		/// <summary>A finger put on the active control of that name and held at (x, y) on the screen, then lifted.</summary>
@@ -596,7 +598,7 @@ namespace UnityEngine
 			GameObject go = FindActive(name).FirstOrDefault(g => EZGUIInput.Pointer(g, POINTER_INFO.INPUT_EVENT.PRESS));
 			if (go == null) return false;
 			Swipe(x, y, x, y);
-			Run(3);
+			Run(4);
 			EZGUIInput.Pointer(go, POINTER_INFO.INPUT_EVENT.RELEASE);
 			return true;
 		}

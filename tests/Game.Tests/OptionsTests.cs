@@ -122,6 +122,11 @@ public class OptionsTests
 		Assert.Equal("2/8", Run.Text("PAGE_TEXT"));
 		Assert.False(Run.Find("PAGES/2").GetComponent<SpriteText>().IsHidden());
 		Assert.True(Run.Find("PAGES/1").GetComponent<SpriteText>().IsHidden());
+		Engine.Swipe(600, 240, 200, 240);	// one swipe, one page
+		Engine.Run(4);
+		Assert.Equal("3/8", Run.Text("PAGE_TEXT"));
+		for (int i = 0; i < 8; i++) Run.Tap(i % 2 == 0 ? "BTN_PREV_ARROW" : "BTN_NEXT_ARROW");	// back and forth: not every page seen
+		Assert.Equal("3/8", Run.Text("PAGE_TEXT"));
 		Run.Key(KeyCode.Backspace);
 		Assert.Null(Run.Find("TUTORIAL_827(Clone)"));
 		Assert.Equal(CONST.OPTION_MENU, Engine.CurrentScene);	// Cancel was the tutorial's
@@ -152,6 +157,10 @@ public class OptionsTests
 		Run.Tap("BTN_NEXT_ARROW");
 		Run.Tap("PAGES/1");
 		Assert.Equal("2/4", Run.Text("PAGE_TEXT"));
+		Engine.Swipe(200, 240, 600, 240);	// one swipe, one page
+		Engine.Run(4);
+		Assert.Equal("1/4", Run.Text("PAGE_TEXT"));
+		Run.Tap("BTN_NEXT_ARROW");
 		Run.Tap("BTN_CLOSE");
 		Assert.Null(Run.Find("TRICK_LIST_827(Clone)"));
 

@@ -105,21 +105,21 @@ public class RoomTests
 		Assert.Null(Run.Find("CharacterHolder/SKATER_1"));
 
 		Engine.Swipe(350, 200, 150, 200);
-		Engine.Run(4);
+		Engine.Run(5);
 		Engine.Swipe(350, 200, 150, 200);
-		Engine.Run(4);
+		Engine.Run(5);
 		Assert.Equal(EN_LANG.CHARACTER_TITLE[3].ToUpper(), Run.Text("CHAR_SELECTION/TITLE_TEXT"));
 		Assert.Equal("500", Run.Text("CHAR_SELECTION/COST_TEXT"));
 		Assert.NotNull(Run.Find("LOCK_PAD"));
 		Assert.Equal(2, Profile.CharacterProfileID);	// a locked skater is only shown
 
 		Engine.Swipe(780, 200, 560, 200);	// outside the skater
-		Engine.Run(4);
+		Engine.Run(5);
 		Engine.Swipe(300, 200, 250, 200);	// too short
-		Engine.Run(4);
+		Engine.Run(5);
 		Assert.Equal(EN_LANG.CHARACTER_TITLE[3].ToUpper(), Run.Text("CHAR_SELECTION/TITLE_TEXT"));
 		Engine.Swipe(150, 200, 350, 200);
-		Engine.Run(4);
+		Engine.Run(5);
 		Run.Tap("BTN_LEFT_ARROW");
 		Run.Tap("BTN_LEFT_ARROW");
 		Run.Tap("BTN_LEFT_ARROW");
@@ -319,7 +319,7 @@ public class RoomTests
 		Run.Tap("BTN_RIGHT_ARROW");
 		Assert.Equal(2, Profile.WheelIndex);
 		Engine.Swipe(350, 200, 150, 200);
-		Engine.Run(4);
+		Engine.Run(5);
 		Assert.Equal(EN_LANG.WHEEL_TITLE[3].ToUpper(), Run.Text("UPGRADE_WHEELS/TITLE_TEXT"));
 		Assert.Equal(2, Profile.WheelIndex);
 		Run.NoErrors();

@@ -83,7 +83,10 @@ public class RunTests
 	public void KeysPushOllieGrindAndPickUp()
 	{
 		SkatingEngine skater = StartRun();
-		Hold(KeyCode.UpArrow, 40);
+		Engine.Hold(KeyCode.UpArrow, 40);
+		Engine.Run(20);
+		Assert.Equal(1f, skater.pressureY);	// the key pushes at full pressure
+		Engine.Run(21);
 		Assert.True(skater.m_trans.position.z > 0.5f && skater.mySpeed > 0f);
 		Hold(KeyCode.Space, 10);
 		Engine.Run(10);
@@ -94,7 +97,7 @@ public class RunTests
 		Assert.True(Score.gTotalScore > 0);
 		Assert.Equal(Score.gTotalScore.ToString("000000"), Run.Text("UI_score"));
 
-		Hold(KeyCode.UpArrow, 50);
+		Hold(KeyCode.UpArrow, 15);
 		Engine.Hold(KeyCode.U, 20);
 		Engine.Run(10);
 		Assert.True(skater.isGrind);
@@ -154,6 +157,12 @@ public class RunTests
 		Land("trick1U", "trick4D", "trick4L", "trick4R", "trick4U", "ollie");
 		Assert.Equal("MonsterCombo", Message);
 		Assert.Equal(Score.gTotalScore, SkatingScore.TOTAL_SCORE);
+
+		// within one combo a trick's fourth landing earns nothing
+		Engine.Run(120);
+		int thrice = Land("trick3U", "trick3U", "trick3U");
+		Engine.Run(120);
+		Assert.True(Land("trick3U", "trick3U", "trick3U", "trick3U") < thrice * 3 / 2);
 		Run.NoErrors();
 	}
 

@@ -53,14 +53,14 @@ public class TrackTests
 		Run.Tap("LOCATIONS/2");
 		ShowsLevel(2, true);
 		Engine.Swipe(300, 250, 100, 250);
-		Engine.Run(3);
+		Engine.Run(4);
 		ShowsLevel(3, true);
 		Run.Tap("BTN_RIGHT_ARROW");
 		ShowsLevel(4, true);
 		for (int i = 0; i < 5; i++) Run.Tap("BTN_LEFT_ARROW");
 		ShowsLevel(5, true);
 		Engine.Swipe(100, 250, 300, 250);
-		Engine.Run(3);
+		Engine.Run(4);
 		ShowsLevel(4, true);
 		Assert.Equal(0, Profile.LevelIndex);
 		Run.NoErrors();
@@ -127,6 +127,8 @@ public class TrackTests
 		if (Run.PopupOpen)
 		{
 			Assert.StartsWith("BUY THE INDOOR SKATE PARK LOCATION FOR", Run.Text("POPUP_LARGE/BODY_TEXT").Trim());
+			Run.Tap("POPUP_LARGE/BG_LAYER");	// only the how-to pop-up before closed on its background
+			Assert.True(Run.PopupOpen);
 			Run.Tap("BTN_YES");
 		}
 		else
@@ -243,7 +245,7 @@ public class TrackTests
 		Assert.Equal(EN_LANG.LEVEL_TITLE[4].ToUpper(), Run.Text("TEXT_LEVEL_TITLE"));
 		Assert.Equal(new[] { "1 BOB 2500 PTS " + Today, "2 BOB 800 PTS " + Today }, Rows());
 		Engine.Swipe(500, 240, 300, 240);
-		Engine.Run(3);
+		Engine.Run(4);
 		Assert.Equal("OCEANSIDE VERT", Run.Text("TEXT_LEVEL_TITLE"));
 		Assert.Empty(Rows());
 		Run.Tap("BTN_RIGHT_ARROW");
@@ -303,6 +305,13 @@ public class TrackTests
 				Engine.Run(3);
 				Assert.Equal(new[] { "1 BOB 120 PTS " + Today }, Rows());
 				Assert.Equal("1", Run.Text("TEXT_RANK"));
+
+				// with auto-submit off the boards are still pulled
+				PlayerPrefs.SetInt(CONST.KEY_AUTO_SUBMIT, (int)ToggleValue.OFF);
+				Run.Tap("TOGGLE_LOCAL");
+				Run.Tap("TOGGLE_ONLINE");
+				Engine.Run(3);
+				Assert.Equal(new[] { "1 BOB 120 PTS " + Today }, Rows());
 				Run.NoErrors();
 			}
 			finally { Environment.SetEnvironmentVariable("RR_WWW_HOST", null); }

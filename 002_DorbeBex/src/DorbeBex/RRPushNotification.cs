@@ -29,6 +29,7 @@ namespace DorbeBex
 			{
 				Debug.Log("Device registered to 3rd party server successfully!");
 			}
+			download.Dispose();
 		}
 		
 		public static string SimpleTripleDes(string aData)

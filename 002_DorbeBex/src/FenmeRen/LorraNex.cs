@@ -106,6 +106,8 @@ namespace FenmeRen
             {
                 case FyberPlugin.AdFormat.OFFER_WALL:
 					ofwAd = null;
+					if( offerRequestAdFailedEvent != null )
+						offerRequestAdFailedEvent( this );
                     break;
 				case FyberPlugin.AdFormat.REWARDED_VIDEO:
 					rewardedVideoAd = null;
