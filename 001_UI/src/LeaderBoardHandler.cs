@@ -487,7 +487,6 @@ public class LeaderBoardHandler : UIController {
 		SyncWithIndex();
 		
 		int permission = PlayerPrefs.GetInt(CONST.KEY_INTERNET_PERMISSION, 0);
-		ToggleValue autoSubmit =  (ToggleValue) PlayerPrefs.GetInt(CONST.KEY_AUTO_SUBMIT, 1);
 		if (permission == 1) {
 			//---1 Pull DB without update score
 			PullServerData();

@@ -160,7 +160,6 @@ public class OptionsTests
 		Engine.Swipe(200, 240, 600, 240);	// one swipe, one page
 		Engine.Run(4);
 		Assert.Equal("1/4", Run.Text("PAGE_TEXT"));
-		Run.Tap("BTN_NEXT_ARROW");
 		Run.Tap("BTN_CLOSE");
 		Assert.Null(Run.Find("TRICK_LIST_827(Clone)"));
 
