@@ -614,12 +614,11 @@ public class LeaderBoardHandler : UIController {
 	
 	
 	void Callback(WWW www) {
-		hasSubmitted = true;
-		SkatingScore.HAS_SUBMITTED = true;
-		
 		CancelInvoke("CancelRequest");
 		
 		if (www != null && !string.IsNullOrEmpty(www.text)) {
+			hasSubmitted = true;
+			SkatingScore.HAS_SUBMITTED = true;
 			Debug.Log(www.text);
 			
 			try

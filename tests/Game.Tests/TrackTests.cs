@@ -319,7 +319,7 @@ public class TrackTests
 	}
 
 	[Fact]
-	public void OnlineTabWithoutTheScoreServerReportsTheConnectionError()
+	public void OnlineTabWithoutTheScoreServerReportsTheConnectionErrorAndPostsTheRunLater()
 	{
 		Run.ToMainMenu();
 		SaveRun(0, 500, 120);
@@ -329,6 +329,21 @@ public class TrackTests
 		Assert.Equal(EN_LANG.CONNECTION_ERROR.ToUpper(), Run.Text("POPUP_SMALL/BODY_TEXT").Trim());
 		Assert.Empty(Rows());
 		Assert.Equal("0", Run.Text("TEXT_RANK"));
+
+		// asked again once the server answers: the run's score, not sent yet, is posted
+		using (var server = new ScoreServer())
+		{
+			server.Use();
+			try
+			{
+				Run.Tap("BTN_CLOSE");
+				Run.Tap("TOGGLE_LOCAL");
+				Run.Tap("TOGGLE_ONLINE");
+				Engine.Run(3);
+				Assert.Equal(new[] { "1 BOB 500 PTS " + Today }, Rows());
+			}
+			finally { Environment.SetEnvironmentVariable("RR_WWW_HOST", null); }
+		}
 		Run.NoErrors();
 	}
 
